@@ -1,0 +1,89 @@
+using UnityEngine;
+using System.Collections;
+
+public class NoDataConnection : MonoBehaviour {
+	#region Variables
+	public static 	NoDataConnection	instance;
+	
+	private 		WWW					www;
+	
+	private 		bool				isTesting;
+	#endregion 
+	
+	#region Defaults
+	void Awake () {
+		
+		instance = this;
+		
+		isTesting = false;
+		
+		NoDataConnection[] objs	= FindObjectsOfType(typeof(NoDataConnection)) as NoDataConnection[];
+		
+		if(objs.Length > 1) {
+										
+			Destroy(this.gameObject);
+		}
+		else  {
+			
+			ToggleDataConnectionDialog(false);
+			
+			instance = this;
+			
+			DontDestroyOnLoad(this.gameObject);
+			
+			TestForDataConnection();
+		}
+	}
+	
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+		// The dialog sits at z -100 while hidden, so reaching -90 or less means hidden; a new test
+		// starts only if none is running.
+		if(gameObject.transform.localPosition.z <= -90 && !isTesting)
+			TestForDataConnection();
+	}
+	#endregion
+	
+	#region Functions
+	internal void TestForDataConnection () {
+		
+		isTesting = true;
+		
+		www		= new WWW("wwww.google.com");
+		
+		StartCoroutine("CheckConnection");
+	}
+	
+	IEnumerator CheckConnection( ) {
+		
+		// Waits for the request to finish; any error, of any kind, shows the dialog.
+		yield return www;
+		
+		if(www.error != null ) {
+			
+			ToggleDataConnectionDialog(true);
+		}
+		
+		else {
+			
+			ToggleDataConnectionDialog(false);
+		}
+
+		// Cleared last so Update cannot start a second test while this one is pending.
+		isTesting = false;
+	}
+	
+	public void ToggleDataConnectionDialog (bool toggle) {
+		
+		// Shown and hidden by moving the object, not by enabling it, so Update keeps running.
+		if(toggle)
+			gameObject.transform.localPosition	= new Vector3(0, 0 , 0);
+		else
+			gameObject.transform.localPosition	= new Vector3(0, 0 , -100);
+	}
+	#endregion
+}
