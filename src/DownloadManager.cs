@@ -46,7 +46,7 @@ public class DownloadManager : MonoBehaviour {
 		
 		fileNames = new List<string>();
 		
-		assetUrl = "http://203.0.113.10/assets/Tutorial/";
+		assetUrl = ServerHelper.serverUrl + "assets/Tutorial/";
 		
 		//ITALIAN CONTENTS
 		fileNames.Add("0_tutorial_1_it.png");

@@ -25,7 +25,7 @@ public class FriendView : MonoBehaviour {
 	
 	private bool isloading;
 	
-	private string serverEndPoint = "http://203.0.113.11/";
+	private string serverEndPoint = ServerHelper.serverUrl;
 	
 	// Use this for initialization
 	void Awake () {

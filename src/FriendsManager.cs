@@ -28,7 +28,7 @@ public class FriendsManager : MonoBehaviour {
 		friendsData = new ArrayList();
 		// The player's social account is sent first; the friends list is requested only after this
 		// request finishes, whether or not it succeeded.
-		WWW www = new WWW("https://203.0.113.10/UpdatePlayerFBID/?udid=" + PlayerPrefs.GetString("UDID") + "&access_token=" + FB.AccessToken);
+		WWW www = new WWW(ServerHelper.serverUrl + "UpdatePlayerFBID/?udid=" + PlayerPrefs.GetString("UDID") + "&access_token=" + FB.AccessToken);
 
 		StartCoroutine(WaitForRequest(www));
 	}
