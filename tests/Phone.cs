@@ -31,6 +31,13 @@ public sealed class Phone : IDisposable
 			Host.Start();
 	}
 
+	/// <summary>The program started again on the same phone.</summary>
+	public void Restart()
+	{
+		Engine.Reset();
+		Host.Start();
+	}
+
 	public void Do(params string[] commands)
 	{
 		foreach (string command in commands)
