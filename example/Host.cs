@@ -72,7 +72,7 @@ public static class Host
 				break;
 			case "show":
 				Engine.Print("scene " + Engine.Scene);
-				foreach (GameObject go in Engine.All())
+				foreach (GameObject go in Engine.All().Where(Visible))
 				{
 					TextMesh text = go.GetComponent<TextMesh>();
 					SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
@@ -88,9 +88,20 @@ public static class Host
 		}
 	}
 
+	// Shrunk to nothing (a dead card) is not seen.
+	static bool Visible(GameObject go)
+	{
+		for (Transform t = go.transform; t != null; t = t.parent)
+			if (t.localScale.x == 0)
+				return false;
+		return true;
+	}
+
+	// By name, or by the text it shows.
 	static GameObject Find(string name)
 	{
-		GameObject go = Engine.Find(name.Trim());
+		name = name.Trim();
+		GameObject go = Engine.Find(name) ?? Engine.All().LastOrDefault(o => o.GetComponent<TextMesh>() != null && o.GetComponent<TextMesh>().text == name);
 		if (go == null)
 			Engine.Print("nothing called " + name + " shows");
 		return go;

@@ -23,10 +23,8 @@ public static partial class Scenes
 		Engine.Scenes["Home"] = Home;
 		Engine.Scenes["SignIn"] = SignIn;
 		Engine.Scenes["Lobby"] = Lobby;
-		RegisterMore();
+		RegisterBattle();
 	}
-
-	static partial void RegisterMore();
 
 	// The first scene: the intro, the art download and the objects that live on.
 	static void Start()
@@ -135,7 +133,7 @@ public static partial class Scenes
 		buttons.notEnoughSilverDialogPrefab = Dialog("NotEnoughSilverDialog");
 		buttons.shareDialogPrefab = Dialog("ShareDialog", ButtonType.SHARE_ON_FACEBOOK_LOGIN_BUTTON, ButtonType.SHARE_ON_TWITTER_LOGIN_BUTTON,
 			ButtonType.SHARE_ON_EMAIL_LOGIN_BUTTON, ButtonType.SHARE_ON_SMS_LOGIN_BUTTON, ButtonType.DSHARE_ON_FACEBOOK_LOGIN_BUTTON,
-			ButtonType.DSHARE_ON_EMAIL_LOGIN_BUTTON, ButtonType.DSHARE_ON_SMS_LOGIN_BUTTON);
+			ButtonType.DSHARE_ON_EMAIL_LOGIN_BUTTON, ButtonType.DSHARE_ON_SMS_LOGIN_BUTTON, ButtonType.ENTER_LOBBY_BUTTON);
 		NoDataConnection connection = Make<NoDataConnection>("NoDataConnection");
 		DialogButton(ButtonType.OK_CONNECT_BUTTON, connection.transform, 0, -1);
 		Make<DialogButtonManager>("DialogButtonManager");

@@ -422,9 +422,6 @@ public class BattleManager : MonoBehaviour
 
 
 
-		// Steps back one entry. The replay then begins at the entry just before the first one that
-		// has deployments.
-		currentSequenceCount --;
 
 		BattleSequence();
 
@@ -923,7 +920,7 @@ public class BattleManager : MonoBehaviour
 							((Card)playerOneCardsOnField[System.Convert.ToInt16(carrd["slot"])]).Attack
 							((Card)playerTwoCardsOnField[System.Convert.ToInt16(affectedCard["slot"])],
 							 tmpS
-							 ,System.Convert.ToInt16(affectedCard["hp"]));
+							 ,System.Convert.ToInt16(tmpA["amount"]));
 						}
 
 						else
@@ -935,7 +932,7 @@ public class BattleManager : MonoBehaviour
 							((Card)playerTwoCardsOnField[System.Convert.ToInt16(carrd["slot"])]).Attack
 							((Card)playerOneCardsOnField[System.Convert.ToInt16(affectedCard["slot"])], 
 							 tmpS
-							 ,System.Convert.ToInt16(affectedCard["hp"]));
+							 ,System.Convert.ToInt16(tmpA["amount"]));
 
 						}
 
@@ -997,9 +994,9 @@ public class BattleManager : MonoBehaviour
 
 						{
 
-							// In non-duel battles the opponent's health key is the display name
-							// wrapped in parentheses, for example "(Campaign)".
-							BattleInformation.instance.SetPlayerTwoHP(player_health[string.Format("({0})",playerTwo)].ToString());
+							// In campaign battles the key is always "(Campaign)", whatever the
+							// localized display name is.
+							BattleInformation.instance.SetPlayerTwoHP(player_health[string.Format("({0})","Campaign")].ToString());
 
 						}
 
@@ -1271,7 +1268,7 @@ public class BattleManager : MonoBehaviour
 	
 						IDictionary affectedCard = works[i] as IDictionary;
 	
-						int dmg = System.Convert.ToInt16(affectedCard["hp"]) - ((Card)playerOneCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).currentHealth ;
+						int dmg = System.Convert.ToInt16(affectedCard["hp"]) - ((Card)playerTwoCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).currentHealth ;
 						((Card)playerTwoCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).Inhibit();
 					}
 
@@ -1287,7 +1284,7 @@ public class BattleManager : MonoBehaviour
 	
 						IDictionary affectedCard = works[i] as IDictionary;
 	
-						int dmg = System.Convert.ToInt16(affectedCard["hp"]) - ((Card)playerTwoCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).currentHealth ;
+						int dmg = System.Convert.ToInt16(affectedCard["hp"]) - ((Card)playerOneCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).currentHealth ;
 						((Card)playerOneCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).Inhibit();
 					}
 
@@ -1981,6 +1978,7 @@ public class BattleManager : MonoBehaviour
 
 	{
 
+		TextureScale.Bilinear ( result.Texture ,600,600 );
 		BattleInformation.instance.playerTwoPicture.sprite = Sprite.Create( result.Texture ,new Rect (0,0,200,200),new Vector2 (0.5f,0.5f));
 
 		BattleInformation.instance.playerTwoPicture.transform.localScale = new Vector3 (0.8f,0.8f,1);

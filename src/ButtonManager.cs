@@ -113,9 +113,11 @@ public class ButtonManager : MonoBehaviour {
 			PlayerPrefs.SetInt ("Duel", 1);
 			PlayerPrefs.SetString("P2ID", string.Empty);
 
-			// With no saved offense the player goes straight to setup; otherwise the alert offers
-			// setup or play, answered in alertButtonClicked.
-			if (PlayerData.instance.offense == null) {
+			// A duel needs a defense first. With no saved offense the player goes straight to setup;
+			// otherwise the alert offers setup or play, answered in alertButtonClicked.
+			if (PlayerData.instance.defense == null) {
+				Instantiate (defReqDialogPrefab);
+			} else if (PlayerData.instance.offense == null) {
 				SceneTransition.instance.StartFadeIn ("OffenseSetup");
 			} else {
 				EtceteraAndroid.showAlert (LocalizationText.GetText ("START_BATTLE_LOCALIZE_QUESTION"), LocalizationText.GetText ("START_BATTLE_LOCALIZE"), LocalizationText.GetText ("Setup_Offense"), LocalizationText.GetText ("Play"));
