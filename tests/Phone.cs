@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using Server;
 using UnityEngine;
 using Xunit;
@@ -17,9 +19,19 @@ public sealed class Phone : IDisposable
 	public readonly string Dir = Path.Combine(Path.GetTempPath(), "phone-" + Guid.NewGuid().ToString("N"));
 
 	/// <param name="udid">The phone's id; "known-phone" is a player of the server's data.</param>
-	public Phone(string lang = null, string udid = null, string serverUrl = null, bool start = true)
+	/// <param name="data">Changes made to a copy of the server stand-in's data before it starts.</param>
+	public Phone(string lang = null, string udid = null, string serverUrl = null, bool start = true, Action<string> data = null)
 	{
 		Directory.CreateDirectory(Dir);
+		Environment.SetEnvironmentVariable("SERVER_DATA", null);
+		if (data != null)
+		{
+			string copy = Directory.CreateDirectory(Path.Combine(Dir, "server")).FullName;
+			foreach (string file in Directory.GetFiles(GameServer.DataDir))
+				File.Copy(file, Path.Combine(copy, Path.GetFileName(file)));
+			data(copy);
+			Environment.SetEnvironmentVariable("SERVER_DATA", copy);
+		}
 		if (udid != null)
 			File.WriteAllText(Path.Combine(Dir, "udid"), udid);
 		server = serverUrl == null ? new GameServer() : null;
@@ -45,9 +57,9 @@ public sealed class Phone : IDisposable
 	}
 
 	/// <summary>A known player's phone taken through its first start to the Lobby.</summary>
-	public static Phone InLobby(string lang = null)
+	public static Phone InLobby(string lang = null, string udid = "known-phone", Action<string> data = null)
 	{
-		Phone phone = new Phone(lang, "known-phone");
+		Phone phone = new Phone(lang, udid, data: data);
 		phone.Do("wait 3", "tap NEXT_TUT1", "wait 3", "tap NEXT_TUT2", "wait 3", "tap NEXT_TUT3", "wait 3", "tap NEXT_TUT4", "wait 3",
 			"tap ENDTUT_BUTTON", "wait 3", "tap StartButton", "wait 3");
 		Assert.Equal("Lobby", Engine.Scene);
@@ -55,6 +67,31 @@ public sealed class Phone : IDisposable
 	}
 
 	public bool Printed(string line) { return Engine.Printed.Contains(line); }
+
+	/// <summary>Every text shown in the frames of that much time.</summary>
+	public HashSet<string> Seen(float seconds)
+	{
+		HashSet<string> seen = new HashSet<string>();
+		for (float t = 0; t < seconds; t += Engine.FrameTime)
+		{
+			Engine.Frame();
+			foreach (GameObject go in Engine.All())
+				if (go.GetComponent<TextMesh>() != null)
+					seen.Add(go.GetComponent<TextMesh>().text);
+		}
+		return seen;
+	}
+
+	/// <summary>Changes a field of a player in players.json.</summary>
+	public static Action<string> Player(string udid, string field, JsonNode value)
+	{
+		return dir =>
+		{
+			JsonArray players = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "players.json"))).AsArray();
+			players.First(p => (string)p["udid"] == udid)[field] = value;
+			File.WriteAllText(Path.Combine(dir, "players.json"), players.ToJsonString());
+		};
+	}
 
 	public string Text(string name) { return Engine.Find(name).GetComponent<TextMesh>().text; }
 
@@ -64,6 +101,7 @@ public sealed class Phone : IDisposable
 		if (server != null)
 			server.Dispose();
 		Environment.SetEnvironmentVariable("LANG", null);
+		Environment.SetEnvironmentVariable("SERVER_DATA", null);
 		Directory.Delete(Dir, true);
 	}
 }
