@@ -101,7 +101,14 @@ public static class Host
 	static GameObject Find(string name)
 	{
 		name = name.Trim();
-		GameObject go = Engine.Find(name) ?? Engine.All().LastOrDefault(o => o.GetComponent<TextMesh>() != null && o.GetComponent<TextMesh>().text == name);
+		GameObject go = Engine.Find(name);
+		if (go == null)
+		{
+			// A text taps the object it belongs to: the nearest one with a collider.
+			go = Engine.All().LastOrDefault(o => o.GetComponent<TextMesh>() != null && o.GetComponent<TextMesh>().text == name && Visible(o));
+			while (go != null && go.GetComponent<Collider>() == null && go.transform.parent != null)
+				go = go.transform.parent.gameObject;
+		}
 		if (go == null)
 			Engine.Print("nothing called " + name + " shows");
 		return go;

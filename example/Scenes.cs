@@ -24,6 +24,7 @@ public static partial class Scenes
 		Engine.Scenes["SignIn"] = SignIn;
 		Engine.Scenes["Lobby"] = Lobby;
 		RegisterBattle();
+		RegisterCards();
 	}
 
 	// The first scene: the intro, the art download and the objects that live on.

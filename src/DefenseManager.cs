@@ -69,9 +69,9 @@ public class DefenseManager : MonoBehaviour {
 				positionText[3].text = LocalizationText.GetText("LOCALIZE_MIDFIELD_STR");
 				positionText[4].text = LocalizationText.GetText("LOCALIZE_MIDFIELD_STR");
 				positionText[5].text = LocalizationText.GetText("LOCALIZE_MIDFIELD_STR");
-				positionText[6].text = LocalizationText.GetText("LOCALIZE_MIDFIELD_STR");
-				positionText[7].text = LocalizationText.GetText("LOCALIZE_MIDFIELD_STR");
 				
+				positionText[6].text = LocalizationText.GetText("LOCALIZE_ATK_STR");
+				positionText[7].text = LocalizationText.GetText("LOCALIZE_ATK_STR");
 				positionText[8].text = LocalizationText.GetText("LOCALIZE_ATK_STR");
 				positionText[9].text = LocalizationText.GetText("LOCALIZE_ATK_STR");
 			}

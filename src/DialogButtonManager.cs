@@ -82,9 +82,7 @@ public class DialogButtonManager : MonoBehaviour {
 
 		case (int) ButtonType.SET_TEAM_343:
 			
-			// SET_TEAM_343 stores 334 and SET_TEAM_334 stores 343; code reading "Team" depends on
-			// this mapping.
-			PlayerPrefs.SetInt("Team", 334);
+			PlayerPrefs.SetInt("Team", 343);
 			DefenseManager.instance.ShowCards();
 			Destroy(button.transform.parent.gameObject);
 			
@@ -92,7 +90,7 @@ public class DialogButtonManager : MonoBehaviour {
 
 		case (int) ButtonType.SET_TEAM_334:
 			
-			PlayerPrefs.SetInt("Team", 343);
+			PlayerPrefs.SetInt("Team", 334);
 			DefenseManager.instance.ShowCards();
 			Destroy(button.transform.parent.gameObject);
 			

@@ -59,14 +59,15 @@ namespace Prime31
 	{
 		public static event Action<string> alertButtonClickedEvent;
 
-		/// <summary>A button of the open alert was pressed; false when no open alert has that label.</summary>
-		public static bool alertButtonClicked(string positiveButton)
+		/// <summary>The open alert's button with that label (spaces around it aside) was pressed; false when there is none.</summary>
+		public static bool alertButtonClicked(string label)
 		{
-			if (Array.IndexOf(EtceteraAndroid.buttons, positiveButton) < 0)
+			string pressed = Array.Find(EtceteraAndroid.buttons, b => b.Trim() == label.Trim());
+			if (pressed == null)
 				return false;
 			EtceteraAndroid.buttons = new string[0];
 			if (alertButtonClickedEvent != null)
-				alertButtonClickedEvent(positiveButton);
+				alertButtonClickedEvent(pressed);
 			return true;
 		}
 	}
