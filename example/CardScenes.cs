@@ -24,7 +24,7 @@ public static partial class Scenes
 		};
 		Engine.Scenes["ViewPack"] = () =>
 		{
-			CardScreen();
+			CardScreen(false);
 			Make<ViewPackManager>("ViewPackManager");
 			Common();
 		};
@@ -34,18 +34,21 @@ public static partial class Scenes
 
 	// What every card screen has: the holder the cards scroll in, their camera, the collection,
 	// the filter and the scroller behind the cards.
-	static void CardScreen()
+	static void CardScreen(bool filter = true)
 	{
 		Make("CardHolder").tag = "CardHolder";
 		CardCollection collection = Make<CardCollection>("CardCollection");
 		collection.camera = Make<Camera>("CardCamera");
 		collection.cardCountText = Text("CardCount", 5, 4.5f);
 		collection.myCardPrefab = CardPrefab();
-		Make<CardFilter>("CardFilter").filterText = Text("FilterText", 0, 4.5f);
 		Make<TouchScrolling>("TouchScrolling", 0, -8).gameObject.AddComponent<Collider>();
-		Button(ButtonType.FILTER_LEFT, -2, 4.5f);
-		Button(ButtonType.FILTER_RIGHT, 2, 4.5f);
 		Button(ButtonType.LOBBY_BUTTON, -6, 4.5f);
+		if (filter)
+		{
+			Make<CardFilter>("CardFilter").filterText = Text("FilterText", 0, 4.5f);
+			Button(ButtonType.FILTER_LEFT, -2, 4.5f);
+			Button(ButtonType.FILTER_RIGHT, 2, 4.5f);
+		}
 	}
 
 	static void TeamSetup(ButtonType save)

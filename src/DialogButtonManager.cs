@@ -111,7 +111,7 @@ public class DialogButtonManager : MonoBehaviour {
 
 		case (int) ButtonType.GOLD_STORE_19:
 			
-			PurchaseGoldCoin("goleader.gold.19");
+			PurchaseGoldCoin("goleador.gold.19");
 			
 			break;
 
