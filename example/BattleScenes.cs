@@ -29,6 +29,7 @@ public static partial class Scenes
 		scroller.campaigneHolder = holder;
 		scroller.gameObject.AddComponent<Collider>();
 		Button(ButtonType.LOBBY_BUTTON, -5, 4);
+		Text("CampaignTitle", 0, 4.5f).gameObject.AddComponent<LocalizeTextMesh>().localize_string = "CAMPAIGN_STR";
 		Common();
 	}
 
@@ -80,6 +81,16 @@ public static partial class Scenes
 		info.playerTwoPicture = Make<SpriteRenderer>("P2Picture", -7, 4);
 		Make<Video>("Video");
 		Make<FadeScene>("FadeScene");
+		CamScale scale = Make<CamScale>("BattleCameraScale");
+		scale.camLayer1 = Make<Camera>("CamLayer1");
+		scale.camLayer2 = Make<Camera>("CamLayer2");
+		scale.camLayer3 = Make<Camera>("CamLayer3");
+		scale.camLayer4 = Make<Camera>("CamLayer4");
+		scale.camLayer5 = Make<Camera>("CamLayer5");
+		scale.camLayer6 = Make<Camera>("CamLayer6");
+		scale.camLayer7 = Make<Camera>("CamLayer7");
+		scale.dialogCam = Make<Camera>("BattleDialogCamera");
+		scale.effectCam = Make<Camera>("BattleEffectCamera");
 		UserInfo();
 		Button(ButtonType.PAUSED_BUTTON, 7, 4);
 		Common();

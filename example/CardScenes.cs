@@ -39,6 +39,7 @@ public static partial class Scenes
 		Make("CardHolder").tag = "CardHolder";
 		CardCollection collection = Make<CardCollection>("CardCollection");
 		collection.camera = Make<Camera>("CardCamera");
+		Make<CardViewScale>("CardViewScale").cardViewCamera = collection.camera;
 		collection.cardCountText = Text("CardCount", 5, 4.5f);
 		collection.myCardPrefab = CardPrefab();
 		Make<TouchScrolling>("TouchScrolling", 0, -8).gameObject.AddComponent<Collider>();
@@ -95,6 +96,14 @@ public static partial class Scenes
 		Button(ButtonType.FACTION_BUTTON, 2, 4.5f);
 		Button(ButtonType.LOBBY_BUTTON, -6, 4.5f);
 		UserInfo();
+		OtherCameraScale scale = Make<OtherCameraScale>("StoreCameraScale");
+		scale.dialogCam = Make<Camera>("StoreDialogCamera");
+		scale.layerCam1 = Make<Camera>("StoreLayer1");
+		scale.layerCam2 = Make<Camera>("StoreLayer2");
+		scale.layerCam3 = Make<Camera>("StoreLayer3");
+		scale.layerCam4 = Make<Camera>("StoreLayer4");
+		scale.layerCam5 = Make<Camera>("StoreLayer5");
+		scale.effectCam = Make<Camera>("StoreEffectCamera");
 		Common();
 	}
 

@@ -56,6 +56,7 @@ public static partial class Scenes
 		sound.stun = Clip("stun");
 		sound.gameMusic = Clip("game_music");
 		Make<ServerHelper>("ServerHelper");
+		Make<DontDestroyButtons>("PersistentButtons");
 		Common();
 	}
 
@@ -66,6 +67,18 @@ public static partial class Scenes
 		background.tutFileNameEN = english;
 		background.tutFileNameIT = italian;
 		Button(next, 4, -3);
+		if (next == ButtonType.NEXT_TUT3)
+		{
+			ViewCard card = Make<ViewCard>("SampleCard", -3, 1);
+			card.gameObject.AddComponent<Collider>();
+			card.spriteFrame = Make<SpriteRenderer>("SampleFrame", 0, 0, card.transform);
+			card.spriteHp = Make<SpriteRenderer>("SampleHp", 0, -1, card.transform);
+			card.nameTextObject = TextGroup("SampleName", card.transform);
+			card.rareTextObject = TextGroup("SampleRarity", card.transform);
+			card.speedTextObject = TextGroup("SampleSpeed", card.transform);
+			card.attackTextObject = TextGroup("SampleAttack", card.transform);
+			card.defenseTextObject = TextGroup("SampleDefense", card.transform);
+		}
 		Common();
 	}
 
@@ -76,6 +89,9 @@ public static partial class Scenes
 		start.gameObject.AddComponent<Collider>();
 		Button(ButtonType.BUTTON_PLAY, -3, -3);
 		Button(ButtonType.FB_LOGIN_BUTTON, 3, -3);
+		SceneScale scale = Make<Camera>("TitleCamera").gameObject.AddComponent<SceneScale>();
+		scale.camText1 = Make<Camera>("TitleTextCamera1");
+		scale.camText2 = Make<Camera>("TitleTextCamera2");
 		Common();
 	}
 
@@ -83,7 +99,9 @@ public static partial class Scenes
 	{
 		TextMesh name = Text("UserName", 0, 1);
 		Make<TextFieldInput>("TextField", 0, 1).textField = name;
-		Make<SubmitUserName>("SubmitUserName", 0, -1).user_name = name;
+		SubmitUserName submit = Make<SubmitUserName>("SubmitUserName", 0, -1);
+		submit.user_name = name;
+		submit.gameObject.AddComponent<StartGameButton>().buttonOn = Click();
 		Common();
 	}
 
@@ -101,6 +119,13 @@ public static partial class Scenes
 		TextMesh code = Text("RedeemCode", 2, -4);
 		code.tag = "RedeemCode";
 		Make<TextFieldInput>("RedeemCodeField", 2, -4).textField = code;
+		SpriteRenderer background = Make<SpriteRenderer>("LobbyBackground", 0, 0);
+		background.sprite = Resources.Load<Sprite>("lobby_new");
+		background.gameObject.AddComponent<BGLocalization>().it_sprite = Resources.Load<Sprite>("lobby_new_it");
+		background.gameObject.AddComponent<SetRenderQueue>();
+		Text("ItalianBadge", 6, 3).gameObject.AddComponent<BGLocalizationToggle>();
+		Text("LevelLabel", -5, 4.5f).gameObject.AddComponent<LocalizeTextMesh>().localize_string = "Localize_Level";
+		Make<SingleCameraScale>("LobbyCameraScale").cam = Make<Camera>("LobbyCamera");
 		Common();
 	}
 
@@ -120,6 +145,7 @@ public static partial class Scenes
 			settings.sfxOffButton = DialogButton(ButtonType.SFX_OFF, root.transform, 1, 1).gameObject;
 			DialogButton(ButtonType.LEARN_MORE, root.transform, -2, 0);
 			DialogButton(ButtonType.GIS_BUTTON, root.transform, 2, 0);
+			DialogButton(ButtonType.UPDATE_BUTTON, root.transform, 0, 0);
 			DialogButton(ButtonType.OK_BUTTON, root.transform, 0, -1);
 		});
 		buttons.defReqDialogPrefab = Dialog("DefReqDialog", ButtonType.SET_DEFENSE_BUTTON);
@@ -138,6 +164,8 @@ public static partial class Scenes
 		NoDataConnection connection = Make<NoDataConnection>("NoDataConnection");
 		DialogButton(ButtonType.OK_CONNECT_BUTTON, connection.transform, 0, -1);
 		Make<DialogButtonManager>("DialogButtonManager");
+		Make<TopBottomMasking>("TopMask", 0, 5);
+		Make<TopBottomMasking>("BottomMask", 0, -5);
 		Music music = Make<Music>("Music");
 		music.gameObject.AddComponent<AudioSource>();
 		music.lobby_music = Clip("lobby_music");

@@ -53,7 +53,7 @@ public class NoDataConnection : MonoBehaviour {
 		
 		isTesting = true;
 		
-		www		= new WWW("wwww.google.com");
+		www		= new WWW(ServerHelper.serverUrl);
 		
 		StartCoroutine("CheckConnection");
 	}

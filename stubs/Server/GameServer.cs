@@ -80,7 +80,10 @@ namespace Server
 				if (body == null)
 					context.Response.StatusCode = 404;
 				else
+				{
+					context.Response.ContentLength64 = body.Length;
 					context.Response.OutputStream.Write(body, 0, body.Length);
+				}
 				context.Response.Close();
 			}
 		}
@@ -89,6 +92,8 @@ namespace Server
 		{
 			if (path[0] == "assets")
 				return blank;
+			if (path[0] == "")
+				return Reply("ok", "OK");
 			JsonObject player = players.FirstOrDefault(p => (string)p["udid"] == q["udid"]);
 			switch (path[0])
 			{
