@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The settings dialog: MUSIC and SFX are 1 when on. Each setting has an on and an off button, and
-/// only the one that names the current state shows.
+/// The settings dialog: MUSIC and SFX are 1 when on. Each setting has an on and an off button and
+/// only one shows: TUNES_ON/TUNES_OFF name the music's state, SFX_ON/SFX_OFF what a tap does.
 /// </summary>
 public class SettingsManager : MonoBehaviour {
 	public static SettingsManager instance;
@@ -38,7 +38,7 @@ public class SettingsManager : MonoBehaviour {
 	void ShowButtons () {
 		tunesOnButton.SetActive(PlayerPrefs.GetInt("MUSIC") == 1);
 		tunesOffButton.SetActive(PlayerPrefs.GetInt("MUSIC") != 1);
-		sfxOnButton.SetActive(PlayerPrefs.GetInt("SFX") == 1);
-		sfxOffButton.SetActive(PlayerPrefs.GetInt("SFX") != 1);
+		sfxOnButton.SetActive(PlayerPrefs.GetInt("SFX") != 1);
+		sfxOffButton.SetActive(PlayerPrefs.GetInt("SFX") == 1);
 	}
 }

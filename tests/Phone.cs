@@ -68,6 +68,8 @@ public sealed class Phone : IDisposable
 
 	public bool Printed(string line) { return Engine.Printed.Contains(line); }
 
+	public void StopServer() { server.Dispose(); }
+
 	/// <summary>Every text shown in the frames of that much time.</summary>
 	public HashSet<string> Seen(float seconds)
 	{
