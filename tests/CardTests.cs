@@ -6,14 +6,6 @@ using Xunit;
 // J9..J11: my cards, defense and offense setup; then the rules of the team screens.
 public class CardTests
 {
-	static readonly string[] Eleven = { "Bruno Calce", "Edo Marini", "Tito Sassi", "Nilo Ferri", "Aldo Brina", "Gino Pace", "Ugo Lanza", "Rino Vela", "Dino Ruta", "Lino Sarto", "Pio Colle" };
-
-	static void Pick(Phone phone, params string[] names)
-	{
-		foreach (string name in names)
-			phone.Do("tap TouchScrolling over " + name, "tap UseButton");
-	}
-
 	static int Shown() { return Object.FindObjectsOfType(typeof(Card)).Length; }
 
 	[Fact]
@@ -56,17 +48,17 @@ public class CardTests
 			phone.Do("tap DEFENSE_BUTTON", "wait 3", "tap FILTER_RIGHT");
 			Assert.Equal(0, Shown());
 			phone.Do("tap SET_TEAM_433");
-			Pick(phone, Eleven.Take(10).ToArray());
+			phone.Pick(Phone.Eleven.Take(10).ToArray());
 			phone.Do("tap SET_DEFENSE_BUTTON");
 			Assert.True(phone.Printed("alert: Error | Choose 11 cards for your team. | [Ok]"));
 			phone.Do("answer Ok");
-			Pick(phone, Eleven[10], "Ezio Mura");
+			phone.Pick(Phone.Eleven[10], "Ezio Mura");
 			Assert.Equal("11/11", phone.Text("CardCounter"));
 			phone.Do("tap SET_DEFENSE_BUTTON");
 			Assert.True(phone.Printed("alert: Defense | Your defense is saved. | [ Ok ]"));
 			phone.Do("answer Ok", "wait 3");
 			Assert.Equal("Lobby", Engine.Scene);
-			Assert.Equal(Eleven, PlayerData.instance.myCards.Cast<IDictionary>()
+			Assert.Equal(Phone.Eleven, PlayerData.instance.myCards.Cast<IDictionary>()
 				.Where(c => PlayerData.instance.defense.Cast<long>().Contains((long)c["id"])).Select(c => (string)c["name"]));
 			phone.Do("tap BUTTON_PLAY", "wait 1");
 			Assert.Equal(11, PlayerData.instance.defense.Count);
@@ -81,7 +73,7 @@ public class CardTests
 			phone.Do("tap DUEL_BUTTON", "wait 3");
 			Assert.Equal("OffenseSetup", Engine.Scene);
 			phone.Do("tap SET_TEAM_334");
-			Pick(phone, Eleven);
+			phone.Pick(Phone.Eleven);
 			phone.Do("tap SET_OFFENSE_BUTTON", "wait 3");
 			Assert.Equal("Battle", Engine.Scene);
 			Assert.Equal(11, PlayerData.instance.offense.Count);
@@ -109,8 +101,8 @@ public class CardTests
 		using (Phone phone = Phone.InLobby())
 		{
 			phone.Do("tap DEFENSE_BUTTON", "wait 3", "tap SET_TEAM_433");
-			Pick(phone, Eleven);
-			Pick(phone, "Ezio Mura");
+			phone.Pick(Phone.Eleven);
+			phone.Pick("Ezio Mura");
 			Assert.Equal(11, DefenseManager.instance.selectedCards.Count);
 			Vector3 first = DefenseManager.instance.DefensePositions[0];
 			phone.Do("tap Bruno Calce");

@@ -7,8 +7,6 @@ using Xunit;
 // J16: friends and challenging a friend; then its rules.
 public class FriendTests
 {
-	static readonly string[] Eleven = { "Bruno Calce", "Edo Marini", "Tito Sassi", "Nilo Ferri", "Aldo Brina", "Gino Pace", "Ugo Lanza", "Rino Vela", "Dino Ruta", "Lino Sarto", "Pio Colle" };
-
 	// Five more friends who play, so the grid needs a second row.
 	static void MoreFriends(string dir)
 	{
@@ -45,8 +43,7 @@ public class FriendTests
 			Assert.Equal("Level : 5", phone.Text("FriendLevel"));
 			Assert.Equal("Total cards : 14", phone.Text("FriendCards"));
 			phone.Do("tap ChallengeFriendButton", "wait 3", "tap SET_TEAM_433");
-			foreach (string name in Eleven)
-				phone.Do("tap TouchScrolling over " + name, "tap UseButton");
+			phone.Pick(Phone.Eleven);
 			phone.Do("tap SET_OFFENSE_BUTTON", "wait 3", "wait 1");
 			Assert.Equal("LIA", phone.Text("P2Name"));
 			ServerHelper.instance.GetPlayerData();

@@ -50,6 +50,15 @@ public sealed class Phone : IDisposable
 		Host.Start();
 	}
 
+	public static readonly string[] Eleven = { "Bruno Calce", "Edo Marini", "Tito Sassi", "Nilo Ferri", "Aldo Brina", "Gino Pace", "Ugo Lanza", "Rino Vela", "Dino Ruta", "Lino Sarto", "Pio Colle" };
+
+	/// <summary>Each card opened from the grid and taken with its view's use button.</summary>
+	public void Pick(params string[] names)
+	{
+		foreach (string name in names)
+			Do("tap TouchScrolling over " + name, "tap UseButton");
+	}
+
 	public void Do(params string[] commands)
 	{
 		foreach (string command in commands)

@@ -5,14 +5,6 @@ using Xunit;
 // J12..J14: trade, packs and the gold store; then their rules.
 public class ShopTests
 {
-	static readonly string[] Commons = { "Bruno Calce", "Edo Marini", "Tito Sassi", "Nilo Ferri", "Aldo Brina", "Gino Pace", "Ugo Lanza", "Rino Vela", "Dino Ruta", "Lino Sarto", "Pio Colle" };
-
-	static void Pick(Phone phone, params string[] names)
-	{
-		foreach (string name in names)
-			phone.Do("tap TouchScrolling over " + name, "tap UseButton");
-	}
-
 	static string[] Pack() { return Object.FindObjectsOfType(typeof(Card)).Cast<Card>().Where(c => c.transform.localScale.x == 0.35f).Select(c => c.cardName).ToArray(); }
 
 	[Fact]
@@ -21,14 +13,14 @@ public class ShopTests
 		using (Phone phone = Phone.InLobby())
 		{
 			phone.Do("tap TRADE_BUTTON", "wait 3");
-			Pick(phone, Commons.Take(9).ToArray());
+			phone.Pick(Phone.Eleven.Take(9).ToArray());
 			phone.Do("tap SUBMIT_TRADE");
 			Assert.True(phone.Printed("alert: Error | Choose 10 cards of the same rarity to trade. | [Ok]"));
 			phone.Do("answer Ok");
-			Pick(phone, "Carlo Fonte");
+			phone.Pick("Carlo Fonte");
 			Assert.True(phone.Printed("alert: Rarity Mismatched | You can only trade cards of the same rarity. | [Ok]"));
 			phone.Do("answer Ok");
-			Pick(phone, Commons.Skip(9).ToArray());
+			phone.Pick(Phone.Eleven.Skip(9).ToArray());
 			Assert.Equal(10, TradeCardManager.instance.selectedCards.Count);
 			phone.Do("tap SUBMIT_TRADE", "wait 3");
 			Assert.Equal("ViewPack", Engine.Scene);
@@ -43,7 +35,7 @@ public class ShopTests
 		using (Phone phone = Phone.InLobby())
 		{
 			phone.Do("tap TRADE_BUTTON", "wait 3");
-			Pick(phone, Commons.Take(3).ToArray());
+			phone.Pick(Phone.Eleven.Take(3).ToArray());
 			phone.Do("tap FILTER_RIGHT");
 			Assert.Empty(TradeCardManager.instance.selectedCards);
 			Assert.Equal(12, Object.FindObjectsOfType(typeof(Card)).Length);
