@@ -77,6 +77,8 @@ public class BattleTests
 			phone.Do("tap DUEL_BUTTON", "answer Play", "wait 3", "wait 1");
 			Assert.Equal("VETERAN", phone.Text("P1Name"));
 			Assert.Equal("LIA", phone.Text("P2Name"));
+			Assert.Equal("250 (25%)", phone.Text("Experience"));
+			Assert.Equal(370, PlayerData.instance.experience);
 			Assert.Equal("2", phone.Text("P1CountDown1"));
 			Assert.Equal(Color.white.r, Engine.Find("P1TurnBar").GetComponent<SpriteRenderer>().color.r);
 			Assert.NotNull(Engine.Find("P1Picture").GetComponent<SpriteRenderer>().sprite);

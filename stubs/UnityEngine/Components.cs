@@ -24,7 +24,7 @@ namespace UnityEngine
 		public static Camera mainCamera { get { return main; } }
 
 		public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
-		public Ray ScreenPointToRay(Vector3 position) { return new Ray(new Vector3(position.x, position.y, -1000f), new Vector3(0, 0, 1)); }
+		public Ray ScreenPointToRay(Vector3 position) { return new Ray { origin = new Vector3(position.x, position.y, -1000f) }; }
 	}
 
 	/// <summary>A box one unit wide around its object.</summary>
@@ -33,7 +33,7 @@ namespace UnityEngine
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
 		{
 			Vector3 p = transform.position;
-			hitInfo = new RaycastHit { point = new Vector3(ray.origin.x, ray.origin.y, p.z) };
+			hitInfo = new RaycastHit();
 			return Math.Abs(ray.origin.x - p.x) <= 0.5f && Math.Abs(ray.origin.y - p.y) <= 0.5f && Math.Abs(p.z - ray.origin.z) <= distance;
 		}
 	}
@@ -121,7 +121,6 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
 
 		/// <summary>As in Unity, a rect that does not lie inside the texture gives no sprite.</summary>
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
@@ -132,7 +131,7 @@ namespace UnityEngine
 					rect.x, rect.y, rect.width, rect.height, texture.width, texture.height)));
 				return null;
 			}
-			return new Sprite { texture = texture, rect = rect, name = texture.name };
+			return new Sprite { texture = texture, name = texture.name };
 		}
 	}
 

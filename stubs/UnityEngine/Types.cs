@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
 		public override string ToString() { return string.Format("({0:0.00}, {1:0.00}, {2:0.00})", x, y, z); }
 	}
@@ -55,15 +54,10 @@ namespace UnityEngine
 
 	public struct Ray
 	{
-		public Vector3 origin, direction;
-
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
+		internal Vector3 origin;
 	}
 
-	public struct RaycastHit
-	{
-		public Vector3 point;
-	}
+	public struct RaycastHit { }
 
 	public static class Mathf
 	{
