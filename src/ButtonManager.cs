@@ -113,8 +113,8 @@ public class ButtonManager : MonoBehaviour {
 			PlayerPrefs.SetInt ("Duel", 1);
 			PlayerPrefs.SetString("P2ID", string.Empty);
 
-			// A duel needs a defense first. With no saved offense the player goes straight to setup;
-			// otherwise the alert offers setup or play, answered in alertButtonClicked.
+			// With no saved offense the player goes straight to setup; otherwise the alert offers
+			// setup or play, answered in alertButtonClicked. A duel needs a defense first.
 			if (PlayerData.instance.defense == null) {
 				Instantiate (defReqDialogPrefab);
 			} else if (PlayerData.instance.offense == null) {
