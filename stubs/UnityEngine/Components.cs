@@ -16,7 +16,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				GameObject go = Engine.Objects().FirstOrDefault(o => o.tag == "MainCamera" && o.activeInHierarchy && o.GetComponent<Camera>() != null);
+				GameObject go = Engine.All().FirstOrDefault(o => o.tag == "MainCamera" && o.GetComponent<Camera>() != null);
 				return go == null ? fallback : go.GetComponent<Camera>();
 			}
 		}

@@ -153,8 +153,6 @@ namespace UnityEngine
 			FB.Reset();
 		}
 
-		internal static IEnumerable<GameObject> Objects() { return objects.ToList(); }
-
 		static IEnumerable<MonoBehaviour> Live()
 		{
 			return objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<MonoBehaviour>())

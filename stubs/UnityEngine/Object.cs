@@ -56,11 +56,10 @@ namespace UnityEngine
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> found = new List<Object>();
-			foreach (GameObject go in Engine.Objects())
-				if (go.activeInHierarchy)
-					foreach (Component c in go.components)
-						if (type.IsInstanceOfType(c) && !c.destroyed)
-							found.Add(c);
+			foreach (GameObject go in Engine.All())
+				foreach (Component c in go.components)
+					if (type.IsInstanceOfType(c) && !c.destroyed)
+						found.Add(c);
 			Array typed = Array.CreateInstance(type, found.Count);
 			for (int i = 0; i < found.Count; i++)
 				typed.SetValue(found[i], i);
@@ -121,8 +120,8 @@ namespace UnityEngine
 
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
-			foreach (GameObject go in Engine.Objects())
-				if (go.tag == tag && go.activeInHierarchy)
+			foreach (GameObject go in Engine.All())
+				if (go.tag == tag)
 					return go;
 			return null;
 		}
