@@ -468,6 +468,23 @@ public class BattleManager : MonoBehaviour
 
 
 
+	// The battle music is this scene's only; leaving the scene stops it.
+	void OnDestroy ()
+
+	{
+
+		if (SoundManager.instance!=null)
+
+		{
+
+			SoundManager.instance.StopGameMusic();
+
+		}
+
+	}
+
+
+
 	void BattleSequence ()
 
 	{

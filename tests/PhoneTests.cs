@@ -32,6 +32,19 @@ public class PhoneTests
 	}
 
 	[Fact]
+	public void TheBattleMusicStopsWhenTheBattleIsLeft()
+	{
+		using (Phone phone = Phone.InLobby())
+		{
+			phone.Do("tap SETTINGS_BUTTON", "tap TUNES_OFF", "tap OK_BUTTON", "tap DUEL_BUTTON", "answer Play", "wait 45");
+			Assert.True(SoundManager.instance.audio.isPlaying);
+			phone.Do("tap SHARE_BUTTON", "wait 1", "tap ENTER_LOBBY_BUTTON", "wait 3");
+			Assert.False(SoundManager.instance.audio.isPlaying);
+			Assert.True(Music.instance.audio.isPlaying);
+		}
+	}
+
+	[Fact]
 	public void ACodeIsRedeemedOnlyWhenLoggedIn()
 	{
 		using (Phone phone = Phone.InLobby())
