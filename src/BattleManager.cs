@@ -303,8 +303,8 @@ public class BattleManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Resumes the stage that was running when the pause came in. Each stage method records its
-	/// number before it checks isPaused, so the switch here restarts that same stage.
+	/// Resumes the battle. A stage still waiting for its Invoke goes on by itself; otherwise the
+	/// switch restarts the stage that stopped at the pause, as each records its number first.
 	/// </summary>
 	internal void UnPaused ()
 
@@ -313,6 +313,14 @@ public class BattleManager : MonoBehaviour
 		isPaused = false ;
 
 		pausedScreen.SetActive(false);
+
+		if (IsInvoking())
+
+		{
+
+			return ;
+
+		}
 
 		switch (currentUnpausedSequence)
 

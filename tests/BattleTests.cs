@@ -262,4 +262,23 @@ public class BattleTests
 			Assert.Equal("2", phone.Text("P1HP"));
 		}
 	}
+
+	[Fact]
+	public void AQuickResumeGoesOnOnceFromWhereTheBattleStopped()
+	{
+		using (Phone phone = Phone.InLobby())
+		{
+			Replay(phone, false, Turn("ME", Two,
+				Act("p1", 1, "attack", "'amount':1,'playerHealth':{'ME':1,'(Campaign)':0}"),
+				Act("p1", 1, "attack", "'amount':1,'playerHealth':{'ME':2,'(Campaign)':0}")),
+				Turn("ME", "", Act("p1", 1, "attack", "'amount':1,'playerHealth':{'ME':3,'(Campaign)':0}")));
+			// Resumed while the next action, then the next turn, is still to come.
+			phone.Do("wait 0.5", "tap PAUSED_BUTTON", "tap PausedScreen", "wait 0.5");
+			Assert.Equal("1", phone.Text("P1HP"));
+			phone.Do("wait 2", "tap PAUSED_BUTTON", "tap PausedScreen", "wait 2.5");
+			Assert.Equal("3", phone.Text("P1HP"));
+			Assert.True(phone.Printed("movie: you_win_goleador.mp4"));
+			Assert.Empty(Engine.Errors);
+		}
+	}
 }

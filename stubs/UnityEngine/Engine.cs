@@ -340,6 +340,8 @@ namespace UnityEngine
 			timers.Add(new Timer { at = Time.time + delay, act = act, owner = owner });
 		}
 
+		internal static bool Invoking(Object owner) { return timers.Any(t => (object)t.owner == owner); }
+
 		internal static Coroutine Run(MonoBehaviour owner, IEnumerator routine, string method)
 		{
 			Coroutine c = new Coroutine { owner = owner, routine = routine, method = method };

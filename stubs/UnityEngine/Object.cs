@@ -191,6 +191,8 @@ namespace UnityEngine
 			Engine.Schedule(time, () => Engine.Send(this, methodName), this);
 		}
 
+		public bool IsInvoking() { return Engine.Invoking(this); }
+
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.Run(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 
