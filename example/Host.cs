@@ -88,9 +88,11 @@ public static class Host
 		}
 	}
 
-	// Shrunk to nothing (a dead card) is not seen.
+	// Shrunk to nothing (a dead card), or behind the camera at z -10 (a hidden dialog), is not seen.
 	static bool Visible(GameObject go)
 	{
+		if (go.transform.position.z < -10)
+			return false;
 		for (Transform t = go.transform; t != null; t = t.parent)
 			if (t.localScale.x == 0)
 				return false;

@@ -162,6 +162,7 @@ public static partial class Scenes
 			ButtonType.SHARE_ON_EMAIL_LOGIN_BUTTON, ButtonType.SHARE_ON_SMS_LOGIN_BUTTON, ButtonType.DSHARE_ON_FACEBOOK_LOGIN_BUTTON,
 			ButtonType.DSHARE_ON_EMAIL_LOGIN_BUTTON, ButtonType.DSHARE_ON_SMS_LOGIN_BUTTON, ButtonType.ENTER_LOBBY_BUTTON);
 		NoDataConnection connection = Make<NoDataConnection>("NoDataConnection");
+		connection.gameObject.AddComponent<TextMesh>().text = "Please make sure you have data connection";
 		DialogButton(ButtonType.OK_CONNECT_BUTTON, connection.transform, 0, -1);
 		Make<DialogButtonManager>("DialogButtonManager");
 		Make<TopBottomMasking>("TopMask", 0, 5);

@@ -41,9 +41,8 @@ public class NoDataConnection : MonoBehaviour {
 	
 	void Update () {
 		
-		// The dialog sits at z -100 while hidden, so reaching -90 or less means hidden; a new test
-		// starts only if none is running.
-		if(gameObject.transform.localPosition.z <= -90 && !isTesting)
+		// Shown or hidden, a new test starts once the last one is done.
+		if(!isTesting)
 			TestForDataConnection();
 	}
 	#endregion

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Server;
 using UnityEngine;
 using Xunit;
 
@@ -116,6 +117,25 @@ public class PhoneTests
 			Assert.Equal(0f, dialog.localPosition.z);
 			phone.Do("tap OK_CONNECT_BUTTON", "wait 3");
 			Assert.Equal("Home", Engine.Scene);
+		}
+	}
+
+	[Fact]
+	public void TheConnectionDialogHidesOnceTheServerAnswersAgain()
+	{
+		using (Phone phone = Phone.InLobby())
+		{
+			string line = "  NoDataConnection: Please make sure you have data connection";
+			phone.StopServer();
+			phone.Do("wait 0.2", "show");
+			Assert.True(phone.Printed(line));
+			using (new GameServer(Environment.GetEnvironmentVariable("SERVER_URL")))
+			{
+				Engine.Printed.Clear();
+				phone.Do("wait 0.2", "show");
+				Assert.False(phone.Printed(line));
+				Assert.Equal(-100f, UnityEngine.Object.FindObjectsOfType(typeof(NoDataConnection)).Cast<NoDataConnection>().Single().transform.localPosition.z);
+			}
 		}
 	}
 

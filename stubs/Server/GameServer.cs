@@ -31,7 +31,8 @@ namespace Server
 
 		public string Url { get; private set; }
 
-		public GameServer()
+		/// <param name="url">Its address; by default a free port of 127.0.0.1.</param>
+		public GameServer(string url = null)
 		{
 			catalogue = Load("cards.json").AsArray();
 			battle = File.ReadAllText(Path.Combine(DataDir, "battle.json"));
@@ -50,11 +51,14 @@ namespace Server
 						player[line] = new JsonArray(player[line].AsArray().Select(i => (JsonNode)ids[(int)i]).ToArray());
 				players.Add(player);
 			}
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			Url = "http://127.0.0.1:" + port + "/";
+			if (url == null)
+			{
+				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+				probe.Start();
+				url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+				probe.Stop();
+			}
+			Url = url;
 			listener.Prefixes.Add(Url);
 			listener.Start();
 			new Thread(Serve) { IsBackground = true }.Start();
