@@ -16,6 +16,7 @@ public class FriendsManager : MonoBehaviour {
 	private int numOfFriends;
 
 	private Vector3 initialTouchPos;
+	private Vector3 pressTouchPos;
 
 	private bool wasScrolling = false;
 	private bool wasScrollingUp;
@@ -69,6 +70,10 @@ public class FriendsManager : MonoBehaviour {
 			{
 				EtceteraAndroid.hideProgressDialog();
 			}
+		}
+		else
+		{
+			EtceteraAndroid.hideProgressDialog();
 		}
 	}
 
@@ -178,14 +183,17 @@ public class FriendsManager : MonoBehaviour {
 
 	void Update(){
 		if(wasScrolling){
-			// Keeps the release movement and bounds check running every frame until a bound stops
-			// the scroll.
+			// Keeps the release movement and bounds check running every frame until a bound or the
+			// next press stops the scroll.
 			OnMouseUp();
 		}
 	}
 
 	void OnMouseDown(){
+		// Each press starts as a tap until it has moved more than 0.2.
+		wasScrolling = false;
 		initialTouchPos = Camera.mainCamera.ScreenToWorldPoint(Input.mousePosition);
+		pressTouchPos = initialTouchPos;
 	}
 	
 	void OnMouseDrag()
@@ -197,8 +205,8 @@ public class FriendsManager : MonoBehaviour {
 
 		distance = Vector2.Distance(initialTouchPos, curScreenPoint);
 
-		// Movements of 0.2 world units or less still count as a tap.
-		if(distance > 0.2)
+		// A press that has moved 0.2 world units or less in all still counts as a tap.
+		if(Vector2.Distance(pressTouchPos, curScreenPoint) > 0.2)
 			wasScrolling = true;
 		
 		if(offset.y > 0 && distance > 0){

@@ -74,4 +74,26 @@ public class FriendTests
 			Assert.Null(Engine.Find("FriendView"));
 		}
 	}
+
+	[Fact]
+	public void ADragIsNoTapAndAfterItTheListTapsAgain()
+	{
+		using (Phone phone = InFriends(MoreFriends))
+		{
+			// A slow drag released over a friend.
+			phone.SlowDrag("FriendsManager", Object.FindObjectsOfType(typeof(FriendsButton)).Cast<FriendsButton>().Single(b => b.friendsName.text == "Lia Bassi").transform.position, 6);
+			Assert.Null(Engine.Find("FriendView"));
+			// Released between both ends.
+			phone.Do("drag FriendsManager -0.505", "wait 4", "tap FriendsManager over Lia Bassi", "wait 0.5");
+			Assert.NotNull(Engine.Find("FriendView"));
+		}
+	}
+
+	[Fact]
+	public void AFailedFriendsListHidesTheProgressDialog()
+	{
+		using (Phone phone = InFriends(dir => File.WriteAllText(Path.Combine(dir, "facebook.json"),
+			File.ReadAllText(Path.Combine(dir, "facebook.json")).Replace("\"friends\"", "\"none\""))))
+			Assert.Equal("progress dialog hidden", Engine.Printed.Last(line => line.StartsWith("progress dialog")));
+	}
 }

@@ -59,6 +59,21 @@ public sealed class Phone : IDisposable
 			Do("tap TouchScrolling over " + name, "tap UseButton");
 	}
 
+	/// <summary>Presses NAME at a point, moves up a tenth of a unit a frame and releases.</summary>
+	public void SlowDrag(string name, Vector3 at, int tenths)
+	{
+		GameObject target = Engine.Find(name);
+		Engine.Press(target, at);
+		for (int i = 1; i <= tenths; i++)
+		{
+			Engine.Frame();
+			Engine.Drag(target, new Vector3(at.x, at.y + 0.1f * i, at.z));
+		}
+		Engine.Frame();
+		Engine.Release(target);
+		Do("wait 1");
+	}
+
 	public void Do(params string[] commands)
 	{
 		foreach (string command in commands)

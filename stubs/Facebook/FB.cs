@@ -1,6 +1,7 @@
 // Stand-in for the Facebook SDK: login always succeeds with the token of the data file
-// (facebook.json in the server stand-in's data folder), /me/friends answers from that file, a
-// picture is a blank 50 x 50 texture, a feed post is printed. Replies come on the next frame.
+// (facebook.json in the server stand-in's data folder), /me/friends answers from that file (an
+// error when it has no friends list), a picture is a blank 50 x 50 texture, a feed post is
+// printed. Replies come on the next frame.
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json.Nodes;
@@ -37,7 +38,9 @@ public sealed class FB
 
 	public static void API(string query, Facebook.HttpMethod method, FacebookDelegate callback, Dictionary<string, string> formData = null)
 	{
-		if (query.StartsWith("/me/friends"))
+		if (query.StartsWith("/me/friends") && data["friends"] == null)
+			Reply(callback, new FBResult { Error = "No friends list was granted" });
+		else if (query.StartsWith("/me/friends"))
 			Reply(callback, new FBResult { Text = new JsonObject { ["data"] = data["friends"].DeepClone() }.ToJsonString() });
 		else if (query.EndsWith("/picture"))
 			Reply(callback, new FBResult { Text = string.Empty, Texture = new Texture2D(50, 50) });
