@@ -6,6 +6,7 @@ public class CampaignScroller : MonoBehaviour {
 	
 	
 	private Vector3 initialTouchPos;
+	private Vector3 pressTouchPos;
 
 	private bool wasScrolling;
 	private float distance;
@@ -75,6 +76,7 @@ public class CampaignScroller : MonoBehaviour {
 	void OnMouseDown () {
 		
 		initialTouchPos = Camera.mainCamera.ScreenToWorldPoint (Input.mousePosition);
+		pressTouchPos = initialTouchPos;
 
 
 
@@ -91,9 +93,9 @@ public class CampaignScroller : MonoBehaviour {
 		distance = Vector2.Distance (initialTouchPos, currentTouchPos);
 
 
-		// A move over 0.2 world units in one frame makes this gesture a scroll, so its release
+		// A move over 0.2 world units since the press makes this gesture a scroll, so its release
 		// will not select a mission.
-		if (distance > 0.2) {
+		if (Vector2.Distance (pressTouchPos, currentTouchPos) > 0.2) {
 			wasScrolling = true;
 		}
 

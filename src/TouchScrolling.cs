@@ -8,6 +8,7 @@ public class TouchScrolling : MonoBehaviour
 	public static TouchScrolling instance;
 	
 	Vector3 initialTouchPos;
+	Vector3 pressTouchPos;
 	
 	GameObject cardHolder;
 	
@@ -85,9 +86,10 @@ public class TouchScrolling : MonoBehaviour
 	//For the collider of the device
 	void OnMouseDown()
 	{
-        // Each press starts as a tap until a drag step exceeds 0.2.
+        // Each press starts as a tap until it has moved more than 0.2 in all.
         wasScrolling = false;
 		initialTouchPos = Camera.mainCamera.ScreenToWorldPoint(Input.mousePosition);
+		pressTouchPos = initialTouchPos;
 	}
 	
 	//For the collider of the device
@@ -102,7 +104,7 @@ public class TouchScrolling : MonoBehaviour
 			
 			distance = Vector2.Distance(initialTouchPos, finalTouchPos);
 
-            if (distance > 0.2)
+            if (Vector2.Distance(pressTouchPos, finalTouchPos) > 0.2)
             {
                 wasScrolling = true;
             }
@@ -123,8 +125,7 @@ public class TouchScrolling : MonoBehaviour
 				wasScrollingUp = false;
 			}
 			
-			// The start point is reset every frame, so distance and the 0.2 threshold measure one
-			// frame's step, not the total drag.
+			// The start point is reset every frame, so distance measures one frame's step.
 			initialTouchPos = Camera.mainCamera.ScreenToWorldPoint(Input.mousePosition);
 			
 			// While dragging, the holder stays between -1 and maxHeight.

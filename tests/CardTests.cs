@@ -28,7 +28,10 @@ public class CardTests
 			Assert.True(GameObject.FindGameObjectWithTag("CardHolder").transform.position.y >= CardCollection.instance.maxHeight);
 			phone.Do("wait 1");
 			Assert.Equal(CardCollection.instance.maxHeight - 2, GameObject.FindGameObjectWithTag("CardHolder").transform.position.y);
-			phone.Do("drag TouchScrolling -3", "wait 1", "tap TouchScrolling over Zeno Fulmine");
+			phone.Do("drag TouchScrolling -3", "wait 1");
+			phone.SlowDrag("TouchScrolling", Object.FindObjectsOfType(typeof(Card)).Cast<Card>().Single(c => c.cardName == "Zeno Fulmine").transform.position, 4);
+			Assert.Null(Engine.Find("CardView"));
+			phone.Do("tap TouchScrolling over Zeno Fulmine");
 			Assert.Equal("Zeno Fulmine", phone.Text("ViewName"));
 			Assert.Equal("LEGENDARY", phone.Text("ViewRarity"));
 			Assert.Equal("Attack : 30", phone.Text("AttackDetail"));
