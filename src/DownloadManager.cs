@@ -123,7 +123,7 @@ public class DownloadManager : MonoBehaviour {
 		// Files are downloaded one at a time; each success chains the next through DownloadFile.
 		downloader = new WWW(assetUrl + fileNames[currentDownloadCount]);
 		
-		StartCoroutine(WaitTilFileFinish());
+		StartCoroutine("WaitTilFileFinish");
 	}
 	
 	void Update()
@@ -160,6 +160,8 @@ public class DownloadManager : MonoBehaviour {
 			downloader.Dispose();	
 			
 			downloader = null;
+			
+			isDownloading = false;
 			
 			fileNames.Clear();
 			
@@ -232,7 +234,11 @@ public class DownloadManager : MonoBehaviour {
 			
 			EtceteraAndroid.showAlertPrompt("Error", "Please make sure you have data connection", string.Empty,string.Empty, "Ok",string.Empty);
 			
+			downloader.Dispose();
+			
 			downloader = null;
+			
+			isDownloading = false;
 		}
 	}
 	

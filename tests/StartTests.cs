@@ -38,6 +38,13 @@ public class StartTests
 			Assert.True(phone.Printed("prompt: Error | Please make sure you have data connection | [Ok]"));
 			Assert.Equal("Start", Engine.Scene);
 		}
+		using (Phone phone = new Phone())
+		{
+			Engine.Reachability = NetworkReachability.NotReachable;
+			phone.Do("wait 1");
+			Assert.Single(Engine.Printed, "prompt: Error | Please make sure you have data connection | [Ok]");
+			Assert.Equal("Start", Engine.Scene);
+		}
 	}
 
 	[Fact]

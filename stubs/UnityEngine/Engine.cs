@@ -20,6 +20,8 @@ namespace UnityEngine
 		public static readonly List<Exception> Errors = new List<Exception>();
 		public static Action<string> Output = Console.WriteLine;
 		public static string Scene { get; private set; }
+		/// <summary>The phone's network, as Application.internetReachability reports it.</summary>
+		public static NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
 		class Timer { public float at; public Action act; public Object owner; }
 
@@ -145,6 +147,7 @@ namespace UnityEngine
 			Printed.Clear();
 			Errors.Clear();
 			pendingLevel = Scene = null;
+			Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Time.time = 0;
 			PlayerPrefs.Reload();
 			TouchScreenKeyboard.last = null;

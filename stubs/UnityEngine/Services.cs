@@ -18,7 +18,7 @@ namespace UnityEngine
 		/// <summary>The phone: PlayerPrefs, caches and its id live here (DEVICE_DIR, default ./device).</summary>
 		internal static string deviceDir { get { return Path.GetFullPath(Environment.GetEnvironmentVariable("DEVICE_DIR") ?? "device"); } }
 		public static string temporaryCachePath { get { return Path.Combine(deviceDir, "cache"); } }
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+		public static NetworkReachability internetReachability { get { return Engine.Reachability; } }
 
 		/// <summary>Italian when LANG starts with "it", English otherwise.</summary>
 		public static SystemLanguage systemLanguage
