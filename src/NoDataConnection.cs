@@ -13,7 +13,9 @@ public class NoDataConnection : MonoBehaviour {
 	#region Defaults
 	void Awake () {
 		
-		instance = this;
+		// A copy loaded with a later scene leaves instance on the one that lives on.
+		if(instance == null)
+			instance = this;
 		
 		isTesting = false;
 		

@@ -109,7 +109,10 @@ public class PhoneTests
 	{
 		using (Phone phone = Phone.InLobby())
 		{
+			// The Lobby, loaded again, brings a copy that goes at once.
+			phone.Do("tap MANAGE_BUTTON", "wait 3", "tap LOBBY_BUTTON", "wait 3");
 			Transform dialog = UnityEngine.Object.FindObjectsOfType(typeof(NoDataConnection)).Cast<NoDataConnection>().Single().transform;
+			Assert.Same(dialog, NoDataConnection.instance.transform);
 			phone.Do("wait 2");
 			Assert.Equal(-100f, dialog.localPosition.z);
 			phone.StopServer();
