@@ -34,7 +34,8 @@ public class FadeScene : MonoBehaviour {
 	
 	void OnGUI()
 	{
-		if(!stopFade)
+		// Advances once per frame, on the repaint event.
+		if(!stopFade && Event.current.type == EventType.Repaint)
 		{
 			if(fadeIn)
 				FadeIn();

@@ -40,11 +40,11 @@ public class SceneTransition : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The fade is drawn in OnGUI, so it advances once per GUI event rather than once per frame.
+	/// The fade is drawn in OnGUI and advances on its repaint event alone, once per frame.
 	/// </summary>
 	void OnGUI () {
 
-		if(!stopFade) {
+		if(!stopFade && Event.current.type == EventType.Repaint) {
 
 			if(fadeIn)
 				FadeIn();

@@ -91,9 +91,14 @@ namespace UnityEngine
 				if ((object)t.owner == null || t.owner != null)
 					Guard(t.act);
 			Resume(false);
-			foreach (MonoBehaviour mb in Live())
-				if (mb.gameObject.activeInHierarchy)
-					Send(mb, "OnGUI");
+			// As Unity does, OnGUI runs for the layout event, then for the repaint.
+			foreach (EventType type in new[] { EventType.Layout, EventType.Repaint })
+			{
+				Event.current = new Event { type = type };
+				foreach (MonoBehaviour mb in Live())
+					if (mb.gameObject.activeInHierarchy)
+						Send(mb, "OnGUI");
+			}
 			Resume(true);
 			foreach (Object o in Take(doomed, o => true))
 				DestroyNow(o);

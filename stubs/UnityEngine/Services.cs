@@ -86,6 +86,13 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 	}
 
+	/// <summary>The GUI event OnGUI is running for.</summary>
+	public class Event
+	{
+		public static Event current { get; internal set; }
+		public EventType type { get; internal set; }
+	}
+
 	public static class GUI
 	{
 		public static Color color { get; set; }

@@ -99,6 +99,7 @@ namespace UnityEngine
 	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
 	public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
 	public enum TouchScreenKeyboardType { Default }
+	public enum EventType { Layout, Repaint }
 
 	public static class SleepTimeout
 	{
