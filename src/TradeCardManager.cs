@@ -49,6 +49,10 @@ public class TradeCardManager : MonoBehaviour
 			UpdateSelectedCardView();
 			CardCollection.instance.CardSelectedForUse(card);
 		}
+		else if (selectedCards.Count == maxCardsAllowed)
+		{
+			EtceteraAndroid.showAlert("Error", "You can trade 10 cards at most.", "Ok");
+		}
 		else
 		{
 			EtceteraAndroid.showAlert("Rarity Mismatched", "You can only trade cards of the same rarity.", "Ok");
