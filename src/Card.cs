@@ -795,8 +795,8 @@ public class Card : MonoBehaviour {
 			effect_icon.sprite = e_taunt;
 			break;
 		}
-		// Each call schedules its own hide, so an earlier call's hide can close an icon shown less
-		// than 2.5 seconds ago.
+		// The icon hides 2.5 seconds after the last effect; an earlier call's hide is dropped.
+		CancelInvoke ("HideEffectIcon");
 		Invoke ("HideEffectIcon", 2.5f);
 	}
 	

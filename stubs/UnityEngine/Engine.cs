@@ -23,7 +23,7 @@ namespace UnityEngine
 		/// <summary>The phone's network, as Application.internetReachability reports it.</summary>
 		public static NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
-		class Timer { public float at; public Action act; public Object owner; }
+		class Timer { public float at; public Action act; public Object owner; public string method; }
 
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<Timer> timers = new List<Timer>();
@@ -343,10 +343,12 @@ namespace UnityEngine
 			coroutines.RemoveAll(co => co.owner == c);
 		}
 
-		internal static void Schedule(float delay, Action act, Object owner)
+		internal static void Schedule(float delay, Action act, Object owner, string method = null)
 		{
-			timers.Add(new Timer { at = Time.time + delay, act = act, owner = owner });
+			timers.Add(new Timer { at = Time.time + delay, act = act, owner = owner, method = method });
 		}
+
+		internal static void Cancel(Object owner, string method) { timers.RemoveAll(t => (object)t.owner == owner && t.method == method); }
 
 		internal static bool Invoking(Object owner) { return timers.Any(t => (object)t.owner == owner); }
 

@@ -188,8 +188,10 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time)
 		{
-			Engine.Schedule(time, () => Engine.Send(this, methodName), this);
+			Engine.Schedule(time, () => Engine.Send(this, methodName), this, methodName);
 		}
+
+		public void CancelInvoke(string methodName) { Engine.Cancel(this, methodName); }
 
 		public bool IsInvoking() { return Engine.Invoking(this); }
 
