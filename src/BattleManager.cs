@@ -528,8 +528,8 @@ public class BattleManager : MonoBehaviour
 		IDictionary tmpD = sequence[currentSequenceCount] as IDictionary ;
 
 
-		// "staging4" goes to the active player's side only. The other side's staging objects keep
-		// whatever they last showed.
+		// "staging4" goes to the active player's side only; that side's slots past its list are
+		// hidden. The other side's staging objects keep whatever they last showed.
 		IList stagingByPlayerOneData = tmpD["staging4"] as IList;
 
 		if (tmpD["turn"].ToString().Equals(playerOne) )
@@ -560,6 +560,14 @@ public class BattleManager : MonoBehaviour
 
 			}
 
+			for (int i = stagingByPlayerOneData.Count; i < 4; ++i)
+
+			{
+
+				p1Staging[i].SetActive(false);
+
+			}
+
 		}
 
 		else 
@@ -583,6 +591,14 @@ public class BattleManager : MonoBehaviour
 				p2Staging[i].gameObject.GetComponent<SpriteRenderer>().sprite= s  ;
 
 				p2StagingCountDown[i].text = string.Format("{0}",System.Convert.ToInt32(sData["deployment"]));
+
+			}
+
+			for (int i = stagingByPlayerOneData.Count; i < 4; ++i)
+
+			{
+
+				p2Staging[i].SetActive(false);
 
 			}
 
@@ -1989,9 +2005,8 @@ public class BattleManager : MonoBehaviour
 
 		
 
-		// Sprite.Create takes a 200 by 200 region from the bottom-left corner of the texture, so
-		// the texture must be at least that large.
-		TextureScale.Bilinear ( result.Texture ,600,600 );
+		// Scaled to the 200 by 200 region that Sprite.Create takes, so the whole picture shows.
+		TextureScale.Bilinear ( result.Texture ,200,200 );
 
 		BattleInformation.instance.playerOnePicture.sprite = Sprite.Create( result.Texture ,new Rect (0,0,200,200),new Vector2 (0.5f,0.5f));
 
@@ -2003,7 +2018,7 @@ public class BattleManager : MonoBehaviour
 
 	{
 
-		TextureScale.Bilinear ( result.Texture ,600,600 );
+		TextureScale.Bilinear ( result.Texture ,200,200 );
 		BattleInformation.instance.playerTwoPicture.sprite = Sprite.Create( result.Texture ,new Rect (0,0,200,200),new Vector2 (0.5f,0.5f));
 
 		BattleInformation.instance.playerTwoPicture.transform.localScale = new Vector3 (0.8f,0.8f,1);
