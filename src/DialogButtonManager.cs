@@ -169,9 +169,7 @@ public class DialogButtonManager : MonoBehaviour {
 			break;
 			
 		case (int) ButtonType.SHARE_ON_TWITTER_LOGIN_BUTTON:
-			// The localized text is appended to the URL unencoded, so spaces or symbols in it
-			// reach the browser as typed.
-			Application.OpenURL("https://twitter.com/intent/tweet?text=" + LocalizationText.GetText("TWITTER_SHARING_TEXT"));
+			Application.OpenURL("https://twitter.com/intent/tweet?text=" + WWW.EscapeURL(LocalizationText.GetText("TWITTER_SHARING_TEXT")));
 			
 			break;
 		case (int) ButtonType.SHARE_ON_EMAIL_LOGIN_BUTTON:

@@ -81,7 +81,7 @@ public class PhoneTests
 				"facebook: logged in (email,user_friends)",
 				"facebook feed: " + store + " | Goleador League | Come and build your football card team with me!",
 				"facebook feed: " + store + " | Goleador League | I just won a duel. Can you beat my team?",
-				"open url: https://twitter.com/intent/tweet?text=Come and build your football card team with me!",
+				"open url: https://twitter.com/intent/tweet?text=Come+and+build+your+football+card+team+with+me!",
 				"e-mail composer: to <> | Goleador League on iOS | Come and build your football card team with me! " + store,
 				"e-mail composer: to <> | Goleador League on iOS | I just won a duel. Can you beat my team? " + store,
 				"sms composer: Come and build your football card team with me! " + store,
