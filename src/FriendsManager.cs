@@ -167,9 +167,9 @@ public class FriendsManager : MonoBehaviour {
 			wasScrolling = false;
 		}
 
-		// Buttons are checked only when no scroll is in progress, so a drag does not count as a
-		// tap.
-		if(!wasScrolling) {
+		// Buttons are checked only when no scroll is in progress and the pointer is still within 0.2
+		// of where it was pressed, so a drag, even one stopped at a bound, does not count as a tap.
+		if(!wasScrolling && Vector2.Distance(pressTouchPos, Camera.mainCamera.ScreenToWorldPoint(Input.mousePosition)) <= 0.2) {
 			FriendsButton[] spArray = FindObjectsOfType(typeof(FriendsButton)) as FriendsButton[];
 			
 			foreach(FriendsButton i in spArray) {

@@ -75,13 +75,17 @@ public class FriendTests
 		}
 	}
 
+	static FriendsButton Lia() { return Object.FindObjectsOfType(typeof(FriendsButton)).Cast<FriendsButton>().Single(b => b.friendsName.text == "Lia Bassi"); }
+
 	[Fact]
 	public void ADragIsNoTapAndAfterItTheListTapsAgain()
 	{
 		using (Phone phone = InFriends(MoreFriends))
 		{
-			// A slow drag released over a friend.
-			phone.SlowDrag("FriendsManager", Object.FindObjectsOfType(typeof(FriendsButton)).Cast<FriendsButton>().Single(b => b.friendsName.text == "Lia Bassi").transform.position, 6);
+			// Pulled past the end, then a slow drag, each from a friend.
+			phone.SlowDrag("FriendsManager", Lia().transform.position, -10);
+			Assert.Null(Engine.Find("FriendView"));
+			phone.SlowDrag("FriendsManager", Lia().transform.position, 6);
 			Assert.Null(Engine.Find("FriendView"));
 			// Released between both ends.
 			phone.Do("drag FriendsManager -0.505", "wait 4", "tap FriendsManager over Lia Bassi", "wait 0.5");

@@ -59,15 +59,15 @@ public sealed class Phone : IDisposable
 			Do("tap TouchScrolling over " + name, "tap UseButton");
 	}
 
-	/// <summary>Presses NAME at a point, moves up a tenth of a unit a frame and releases.</summary>
+	/// <summary>Presses NAME at a point, moves a tenth of a unit a frame (up, or down when negative) and releases.</summary>
 	public void SlowDrag(string name, Vector3 at, int tenths)
 	{
 		GameObject target = Engine.Find(name);
 		Engine.Press(target, at);
-		for (int i = 1; i <= tenths; i++)
+		for (int i = 1; i <= Math.Abs(tenths); i++)
 		{
 			Engine.Frame();
-			Engine.Drag(target, new Vector3(at.x, at.y + 0.1f * i, at.z));
+			Engine.Drag(target, new Vector3(at.x, at.y + 0.1f * i * Math.Sign(tenths), at.z));
 		}
 		Engine.Frame();
 		Engine.Release(target);
