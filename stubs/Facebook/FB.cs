@@ -38,10 +38,9 @@ public sealed class FB
 
 	public static void API(string query, Facebook.HttpMethod method, FacebookDelegate callback, Dictionary<string, string> formData = null)
 	{
-		if (query.StartsWith("/me/friends") && data["friends"] == null)
-			Reply(callback, new FBResult { Error = "No friends list was granted" });
-		else if (query.StartsWith("/me/friends"))
-			Reply(callback, new FBResult { Text = new JsonObject { ["data"] = data["friends"].DeepClone() }.ToJsonString() });
+		if (query.StartsWith("/me/friends"))
+			Reply(callback, data["friends"] == null ? new FBResult { Error = "No friends list was granted" }
+				: new FBResult { Text = new JsonObject { ["data"] = data["friends"].DeepClone() }.ToJsonString() });
 		else if (query.EndsWith("/picture"))
 			Reply(callback, new FBResult { Text = string.Empty, Texture = new Texture2D(50, 50) });
 		else
