@@ -262,13 +262,13 @@ public class BattleManager : MonoBehaviour
 
 				IDictionary player2 = battleJson ["player2"] as IDictionary;
 
-				string fa_id = player2 ["facebook_id"].ToString();
+				string facebookId = player2 ["facebook_id"].ToString();
 
-				if (!fa_id.Equals(string.Empty))
+				if (!facebookId.Equals(string.Empty))
 
 				{
 
-					GetProfileImg(fa_id,false);
+					GetProfileImg(facebookId,false);
 
 				}
 
@@ -286,7 +286,7 @@ public class BattleManager : MonoBehaviour
 
 		// The battle starts half a second after the scene, once the progress dialog has been
 		// hidden.
-		Invoke("StartBattle",1.0f/2.0f);
+		Invoke("StartBattle",0.5f);
 
 	}
 
@@ -374,7 +374,7 @@ public class BattleManager : MonoBehaviour
 
 		// Only "DUEL" reads the second player's name from the JSON. Any other battle type is
 		// treated as a campaign and shows a localized label instead.
-		if (PlayerPrefs.GetString("BattleType").ToString().Equals("DUEL"))
+		if (PlayerPrefs.GetString("BattleType").Equals("DUEL"))
 
 		{
 
@@ -404,26 +404,26 @@ public class BattleManager : MonoBehaviour
 
 		winner = battleData["winner"].ToString();
 
-		IDictionary  tmpDD = sequence[currentSequenceCount]as IDictionary;
+		IDictionary  step = sequence[currentSequenceCount]as IDictionary;
 
 
 
-		IList tmpDDCC = tmpDD["deploying_cards"]as IList;
+		IList deployingCards = step["deploying_cards"]as IList;
 
 		
 
 
 		// Skips leading sequence entries that deploy no cards. If every entry were empty, the
 		// index would run past the end of the list.
-		while (tmpDDCC.Count ==0 )
+		while (deployingCards.Count ==0 )
 
 		{
 
 			currentSequenceCount ++;
 
-			tmpDD = sequence[currentSequenceCount]as IDictionary;
+			step = sequence[currentSequenceCount]as IDictionary;
 
-			tmpDDCC = tmpDD["deploying_cards"]as IList;
+			deployingCards = step["deploying_cards"]as IList;
 
 
 		}
@@ -525,14 +525,14 @@ public class BattleManager : MonoBehaviour
 
 		}
 
-		IDictionary tmpD = sequence[currentSequenceCount] as IDictionary ;
+		IDictionary step = sequence[currentSequenceCount] as IDictionary ;
 
 
 		// "staging4" goes to the active player's side only; that side's slots past its list are
 		// hidden. The other side's staging objects keep whatever they last showed.
-		IList stagingByPlayerOneData = tmpD["staging4"] as IList;
+		IList stagingData = step["staging4"] as IList;
 
-		if (tmpD["turn"].ToString().Equals(playerOne) )
+		if (step["turn"].ToString().Equals(playerOne) )
 
 		{
 
@@ -542,25 +542,25 @@ public class BattleManager : MonoBehaviour
 
 			
 
-			for (int i = 0; i < stagingByPlayerOneData.Count ; ++i)
+			for (int i = 0; i < stagingData.Count ; ++i)
 
 			{
 
 
 
-				IDictionary sData = stagingByPlayerOneData[i] as IDictionary ;
+				IDictionary stagedCard = stagingData[i] as IDictionary ;
 
 				p1Staging[i].SetActive(true);
 
-				Sprite s =Resources.Load<Sprite>(GetCardName(System.Convert.ToInt32(sData["player_number"]),System.Convert.ToInt32(sData["team_id"])));
+				Sprite s =Resources.Load<Sprite>(GetCardName(System.Convert.ToInt32(stagedCard["player_number"]),System.Convert.ToInt32(stagedCard["team_id"])));
 
 				p1Staging[i].gameObject.GetComponent<SpriteRenderer>().sprite= s  ;
 
-				p1StagingCountDown[i].text = string.Format("{0}",System.Convert.ToInt32(sData["deployment"]));
+				p1StagingCountDown[i].text = string.Format("{0}",System.Convert.ToInt32(stagedCard["deployment"]));
 
 			}
 
-			for (int i = stagingByPlayerOneData.Count; i < 4; ++i)
+			for (int i = stagingData.Count; i < 4; ++i)
 
 			{
 
@@ -578,23 +578,23 @@ public class BattleManager : MonoBehaviour
 
 			playerTwoTurnbar.color = Color.white ;
 
-			for (int i = 0; i < stagingByPlayerOneData.Count ; ++i)
+			for (int i = 0; i < stagingData.Count ; ++i)
 
 			{
 
-				IDictionary sData = stagingByPlayerOneData[i] as IDictionary ;
+				IDictionary stagedCard = stagingData[i] as IDictionary ;
 
 				p2Staging[i].SetActive(true);
 
-				Sprite s =Resources.Load<Sprite>(GetCardName(System.Convert.ToInt32(sData["player_number"]),System.Convert.ToInt32(sData["team_id"])));
+				Sprite s =Resources.Load<Sprite>(GetCardName(System.Convert.ToInt32(stagedCard["player_number"]),System.Convert.ToInt32(stagedCard["team_id"])));
 
 				p2Staging[i].gameObject.GetComponent<SpriteRenderer>().sprite= s  ;
 
-				p2StagingCountDown[i].text = string.Format("{0}",System.Convert.ToInt32(sData["deployment"]));
+				p2StagingCountDown[i].text = string.Format("{0}",System.Convert.ToInt32(stagedCard["deployment"]));
 
 			}
 
-			for (int i = stagingByPlayerOneData.Count; i < 4; ++i)
+			for (int i = stagingData.Count; i < 4; ++i)
 
 			{
 
@@ -631,43 +631,43 @@ public class BattleManager : MonoBehaviour
 
 		}
 
-		IDictionary tmpD = sequence[currentSequenceCount] as IDictionary ;
+		IDictionary step = sequence[currentSequenceCount] as IDictionary ;
 
-		IList tmpDDCC = tmpD["deploying_cards"]as IList;
+		IList deployingCards = step["deploying_cards"]as IList;
 
 		
 
 		// Cards are taken from the front of the parsed list and removed as they are placed. The
 		// list ends up empty, so calling this again after a pause does not spawn them twice.
-		while (tmpDDCC.Count >0 )
+		while (deployingCards.Count >0 )
 
 		{
 
-			Card tmpDC = Instantiate(cardPrefab) as Card;
+			Card newCard = Instantiate(cardPrefab) as Card;
 
-			IDictionary tmpDDCC_Pp = tmpDDCC[0] as IDictionary  ;
+			IDictionary deployingCard = deployingCards[0] as IDictionary  ;
 
-			tmpDC.InitializeCard(tmpDDCC_Pp["name"].ToString() ,
+			newCard.InitializeCard(deployingCard["name"].ToString() ,
 
-			                     System.Convert.ToInt16(tmpDDCC_Pp["hp"]),
+			                     System.Convert.ToInt16(deployingCard["hp"]),
 
-			                     System.Convert.ToInt16(tmpDDCC_Pp["def"]),
+			                     System.Convert.ToInt16(deployingCard["def"]),
 
-			                     System.Convert.ToInt16(tmpDDCC_Pp["atk"]),
+			                     System.Convert.ToInt16(deployingCard["atk"]),
 
-			                     System.Convert.ToInt16(tmpDDCC_Pp["spd"]),
+			                     System.Convert.ToInt16(deployingCard["spd"]),
 
-			                     tmpDDCC_Pp["rarity"].ToString(),
+			                     deployingCard["rarity"].ToString(),
 
-					tmpDDCC_Pp["player"].ToString().Equals("p1"),
+					deployingCard["player"].ToString().Equals("p1"),
 
-			                     System.Convert.ToInt16(tmpDDCC_Pp["slot"]),
+			                     System.Convert.ToInt16(deployingCard["slot"]),
 
-			                     System.Convert.ToInt16(tmpDDCC_Pp["player_number"]),
+			                     System.Convert.ToInt16(deployingCard["player_number"]),
 
-			                     System.Convert.ToInt16(tmpDDCC_Pp["team_id"]),
+			                     System.Convert.ToInt16(deployingCard["team_id"]),
 
-			                     tmpDDCC_Pp["ability_name"].ToString(),false
+			                     deployingCard["ability_name"].ToString(),false
 
 					);
 
@@ -675,19 +675,19 @@ public class BattleManager : MonoBehaviour
 
 			// Cards start at zero scale and grow to 0.41 over 0.3 s, which matches the delay
 			// before the first action.
-			tmpDC.transform.localScale = new Vector3 (0,0,0);
+			newCard.transform.localScale = new Vector3 (0,0,0);
 
-			iTween.ScaleTo(tmpDC.gameObject,iTween.Hash("x",0.41f,"y",0.41f,"z",1.0f,"time",(float)3/10,"easetype",iTween.EaseType.easeOutExpo));
+			iTween.ScaleTo(newCard.gameObject,iTween.Hash("x",0.41f,"y",0.41f,"z",1.0f,"time",0.3f,"easetype",iTween.EaseType.easeOutExpo));
 
 
 
-			if (tmpDDCC_Pp["player"].ToString().Equals("p1"))
+			if (deployingCard["player"].ToString().Equals("p1"))
 
 			{
 
 				// ArrayList.Insert shifts later cards up by one, so slots must arrive in an order
 				// that keeps indices valid (no index above Count).
-				playerOneCardsOnField.Insert(System.Convert.ToInt16(tmpDDCC_Pp["slot"]),tmpDC);
+				playerOneCardsOnField.Insert(System.Convert.ToInt16(deployingCard["slot"]),newCard);
 
 			}
 
@@ -695,11 +695,11 @@ public class BattleManager : MonoBehaviour
 
 			{
 
-				playerTwoCardsOnField.Insert(System.Convert.ToInt16(tmpDDCC_Pp["slot"]),tmpDC);	
+				playerTwoCardsOnField.Insert(System.Convert.ToInt16(deployingCard["slot"]),newCard);	
 
 			}
 
-			tmpDDCC.RemoveAt(0);
+			deployingCards.RemoveAt(0);
 
 		}
 
@@ -733,31 +733,31 @@ public class BattleManager : MonoBehaviour
 
 		}
 
-		IDictionary tmpD = sequence[currentSequenceCount] as IDictionary ;
+		IDictionary step = sequence[currentSequenceCount] as IDictionary ;
 
-		IList tmpPActions = tmpD["playerActions"]as IList;
+		IList playerActions = step["playerActions"]as IList;
 
-		if (tmpPActions.Count >0)
+		if (playerActions.Count >0)
 
 		{
 
-			IDictionary tmpA = tmpPActions[currentActionCount]as IDictionary ;
+			IDictionary playerAction = playerActions[currentActionCount]as IDictionary ;
 
 			//Update
 
-			IDictionary carrd = tmpA["card"] as IDictionary ;
+			IDictionary actingCard = playerAction["card"] as IDictionary ;
 
 			// An "update" entry is a status tick on a single card (for example "rend"). It is
 			// handled before "action" and has no affectedCards list.
-			if (tmpA["update"]!=null)
+			if (playerAction["update"]!=null)
 
 			{
 
-				IDictionary affectedCard = tmpA["affectedCard"] as IDictionary ;
+				IDictionary affectedCard = playerAction["affectedCard"] as IDictionary ;
 
 				
 
-				int fcSlot = System.Convert.ToInt16(affectedCard["slot"]);
+				int slot = System.Convert.ToInt16(affectedCard["slot"]);
 
 				if (affectedCard["player"].Equals("p1"))
 
@@ -765,13 +765,13 @@ public class BattleManager : MonoBehaviour
 
 					// Out-of-range slots are skipped here and in heal. Other branches index
 					// directly and rely on the server sending valid slots.
-					if (fcSlot >=0 && fcSlot < playerOneCardsOnField.Count) 
+					if (slot >=0 && slot < playerOneCardsOnField.Count) 
 
 					{
 
 						((Card)playerOneCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).SetCardHealth(System.Convert.ToInt16(affectedCard["hp"]));
 
-						if (tmpA["update"].ToString().Equals("rend"))
+						if (playerAction["update"].ToString().Equals("rend"))
 
 						{
 
@@ -789,13 +789,13 @@ public class BattleManager : MonoBehaviour
 
 				{
 
-					if (fcSlot >=0 && fcSlot < playerTwoCardsOnField.Count) 
+					if (slot >=0 && slot < playerTwoCardsOnField.Count) 
 
 					{
 
 						((Card)playerTwoCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).SetCardHealth(System.Convert.ToInt16(affectedCard["hp"]));
 
-						if (tmpA["update"].ToString().Equals("rend"))
+						if (playerAction["update"].ToString().Equals("rend"))
 
 						{
 
@@ -817,7 +817,7 @@ public class BattleManager : MonoBehaviour
 
 
 
-			else if (tmpA["action"].ToString().Equals("heal"))
+			else if (playerAction["action"].ToString().Equals("heal"))
 
 			{
 
@@ -825,38 +825,38 @@ public class BattleManager : MonoBehaviour
 
 				SoundManager.instance.PlayHealSound();
 
-				IList works = tmpA["affectedCards"]as IList;
+				IList affectedCards = playerAction["affectedCards"]as IList;
 
 
 
-				if (carrd["player"].Equals("p1"))
+				if (actingCard["player"].Equals("p1"))
 
 				{
 
-					for (int i =0; i < works.Count;  ++i)
+					for (int i =0; i < affectedCards.Count;  ++i)
 
 					{
 
-						IDictionary affectedCard = works[i] as IDictionary;
+						IDictionary affectedCard = affectedCards[i] as IDictionary;
 
 					
 
-						int fcSlot = System.Convert.ToInt16(affectedCard["slot"]);
+						int slot = System.Convert.ToInt16(affectedCard["slot"]);
 
 
 
-						if (fcSlot >=0 && fcSlot < playerOneCardsOnField.Count) 
+						if (slot >=0 && slot < playerOneCardsOnField.Count) 
 
 						{
 
 							// The healed amount is the new hp minus the hp before the update, so
 							// it must be read before SetCardHealth. Example: 40 going to 55 gives
 							// 15.
-							int dmg = System.Convert.ToInt16(affectedCard["hp"]) - ((Card)playerOneCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).currentHealth ;
+							int healed = System.Convert.ToInt16(affectedCard["hp"]) - ((Card)playerOneCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).currentHealth ;
 
 							((Card)playerOneCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).SetCardHealth(System.Convert.ToInt16(affectedCard["hp"]));
 
-							((Card)playerOneCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).Boost(null,SkillType.Heal,dmg);
+							((Card)playerOneCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).Boost(null,SkillType.Heal,healed);
 
 						}
 
@@ -870,27 +870,27 @@ public class BattleManager : MonoBehaviour
 
 				{
 
-					for (int i =0; i < works.Count;  ++i)
+					for (int i =0; i < affectedCards.Count;  ++i)
 
 					{
 
-						IDictionary affectedCard = works[i] as IDictionary;
+						IDictionary affectedCard = affectedCards[i] as IDictionary;
 
 					
 
-						int fcSlot = System.Convert.ToInt16(affectedCard["slot"]);
+						int slot = System.Convert.ToInt16(affectedCard["slot"]);
 
 
 
-						if (fcSlot >=0 && fcSlot < playerTwoCardsOnField.Count) 
+						if (slot >=0 && slot < playerTwoCardsOnField.Count) 
 
 						{
 
-							int dmg = System.Convert.ToInt16(affectedCard["hp"]) - ((Card)playerTwoCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).currentHealth ;
+							int healed = System.Convert.ToInt16(affectedCard["hp"]) - ((Card)playerTwoCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).currentHealth ;
 
 							((Card)playerTwoCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).SetCardHealth(System.Convert.ToInt16(affectedCard["hp"]));
 
-							((Card)playerTwoCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).Boost(null,SkillType.Heal,dmg);
+							((Card)playerTwoCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).Boost(null,SkillType.Heal,healed);
 
 						}
 
@@ -902,66 +902,66 @@ public class BattleManager : MonoBehaviour
 
 			}
 
-			else if (tmpA["action"].ToString().Equals("quickattack"))
+			else if (playerAction["action"].ToString().Equals("quickattack"))
 
 			{
 				// Integer Random.Range excludes its upper bound, so this yields 1 to 4. The
 				// element is cosmetic only: the server decided the damage.
-				int tmpR = UnityEngine.Random.Range(1,5);
-				SkillType tmpS =SkillType.Fire ;
-				switch (tmpR)
+				int elementRoll = UnityEngine.Random.Range(1,5);
+				SkillType skill =SkillType.Fire ;
+				switch (elementRoll)
 				{
 				case 1:
 					SoundManager.instance.PlayFireSound();
-					tmpS = SkillType.Fire ;
+					skill = SkillType.Fire ;
 					break;
 				case 2 :
 					SoundManager.instance.PlayIceSound();
-					tmpS = SkillType.Ice ;
+					skill = SkillType.Ice ;
 					break ;
 				case 3:
 					SoundManager.instance.PlayLightningSound();
-					tmpS = SkillType.Lightning ;
+					skill = SkillType.Lightning ;
 					break;
 				case 4: 
 					SoundManager.instance.PlayRedSlashSound();
-					tmpS = SkillType.SlashAttack ;
+					skill = SkillType.SlashAttack ;
 					break ;
 
 				case 5:
 					SoundManager.instance.PlaySlashSound();
-					tmpS = SkillType.AirAttack ;
+					skill = SkillType.AirAttack ;
 					break;
 				default : 
 					SoundManager.instance.PlayFireSound();
-					tmpS = SkillType.Fire ;
+					skill = SkillType.Fire ;
 					break ;
 				}
 
 				// Without affectedCards, the attack hits the opposing player directly. Only that
 				// path changes player HP and adds to the score card.
-				IList works = tmpA["affectedCards"]as IList;
+				IList affectedCards = playerAction["affectedCards"]as IList;
 
-				if (works !=null)
+				if (affectedCards !=null)
 
 				{
 
-					for (int i =0; i < works.Count;  ++i)
+					for (int i =0; i < affectedCards.Count;  ++i)
 
 					{
 
-						IDictionary affectedCard = works[i] as IDictionary;
+						IDictionary affectedCard = affectedCards[i] as IDictionary;
 
-						if (carrd["player"].Equals("p1"))
+						if (actingCard["player"].Equals("p1"))
 
 						{
 
 							((Card)playerTwoCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).SetCardHealth(System.Convert.ToInt16(affectedCard["hp"]));
 
-							((Card)playerOneCardsOnField[System.Convert.ToInt16(carrd["slot"])]).Attack
+							((Card)playerOneCardsOnField[System.Convert.ToInt16(actingCard["slot"])]).Attack
 							((Card)playerTwoCardsOnField[System.Convert.ToInt16(affectedCard["slot"])],
-							 tmpS
-							 ,System.Convert.ToInt16(tmpA["amount"]));
+							 skill
+							 ,System.Convert.ToInt16(playerAction["amount"]));
 						}
 
 						else
@@ -970,10 +970,10 @@ public class BattleManager : MonoBehaviour
 
 							((Card)playerOneCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).SetCardHealth(System.Convert.ToInt16(affectedCard["hp"]));
 
-							((Card)playerTwoCardsOnField[System.Convert.ToInt16(carrd["slot"])]).Attack
+							((Card)playerTwoCardsOnField[System.Convert.ToInt16(actingCard["slot"])]).Attack
 							((Card)playerOneCardsOnField[System.Convert.ToInt16(affectedCard["slot"])], 
-							 tmpS
-							 ,System.Convert.ToInt16(tmpA["amount"]));
+							 skill
+							 ,System.Convert.ToInt16(playerAction["amount"]));
 
 						}
 
@@ -989,21 +989,21 @@ public class BattleManager : MonoBehaviour
 
 					SoundManager.instance.PlayDirectDamageSound();
 
-					if (carrd["player"].Equals("p1"))
+					if (actingCard["player"].Equals("p1"))
 
 					{
 
-						IDictionary player_health = tmpA["playerHealth"] as IDictionary ;
+						IDictionary player_health = playerAction["playerHealth"] as IDictionary ;
 
-						((Card)playerOneCardsOnField[System.Convert.ToInt16(carrd["slot"])]).Attack(null,
+						((Card)playerOneCardsOnField[System.Convert.ToInt16(actingCard["slot"])]).Attack(null,
 
-							    tmpS
+							    skill
 
-						 ,System.Convert.ToInt16(tmpA["amount"]));
+						 ,System.Convert.ToInt16(playerAction["amount"]));
 
 
 
-						AddToScoreCard(true,((Card)playerOneCardsOnField[System.Convert.ToInt16(carrd["slot"])]).cardName , tmpA["amount"].ToString());
+						AddToScoreCard(true,((Card)playerOneCardsOnField[System.Convert.ToInt16(actingCard["slot"])]).cardName , playerAction["amount"].ToString());
 
 						BattleInformation.instance.SetPlayerOneHP(player_health[playerOne].ToString());
 
@@ -1013,17 +1013,17 @@ public class BattleManager : MonoBehaviour
 
 					{
 
-						IDictionary player_health = tmpA["playerHealth"] as IDictionary ;
+						IDictionary player_health = playerAction["playerHealth"] as IDictionary ;
 
-						((Card)playerTwoCardsOnField[System.Convert.ToInt16(carrd["slot"])]).Attack(null,
+						((Card)playerTwoCardsOnField[System.Convert.ToInt16(actingCard["slot"])]).Attack(null,
 
-							     tmpS
+							     skill
 
-						 ,System.Convert.ToInt16(tmpA["amount"]));
+						 ,System.Convert.ToInt16(playerAction["amount"]));
 
-						AddToScoreCard(false,((Card)playerTwoCardsOnField[System.Convert.ToInt16(carrd["slot"])]).cardName , tmpA["amount"].ToString());
+						AddToScoreCard(false,((Card)playerTwoCardsOnField[System.Convert.ToInt16(actingCard["slot"])]).cardName , playerAction["amount"].ToString());
 
-						if (PlayerPrefs.GetString("BattleType").ToString().Equals("DUEL"))
+						if (PlayerPrefs.GetString("BattleType").Equals("DUEL"))
 
 						{
 
@@ -1037,7 +1037,7 @@ public class BattleManager : MonoBehaviour
 
 							// In campaign battles the key is always "(Campaign)", whatever the
 							// localized display name is.
-							BattleInformation.instance.SetPlayerTwoHP(player_health[string.Format("({0})","Campaign")].ToString());
+							BattleInformation.instance.SetPlayerTwoHP(player_health["(Campaign)"].ToString());
 
 						}
 
@@ -1051,62 +1051,62 @@ public class BattleManager : MonoBehaviour
 
 			// atk
 
-			else if (tmpA["action"].ToString().Equals("attack"))
+			else if (playerAction["action"].ToString().Equals("attack"))
 
 			{
 				// Same cosmetic element roll as quickattack; the values are 1 to 4.
-				int tmpR = UnityEngine.Random.Range(1,5);
-				SkillType tmpS =SkillType.Fire ;
-				switch (tmpR)
+				int elementRoll = UnityEngine.Random.Range(1,5);
+				SkillType skill =SkillType.Fire ;
+				switch (elementRoll)
 				{
 				case 1:
 					SoundManager.instance.PlayFireSound();
-					tmpS = SkillType.Fire ;
+					skill = SkillType.Fire ;
 					break;
 				case 2 :
 					SoundManager.instance.PlayIceSound();
-					tmpS = SkillType.Ice ;
+					skill = SkillType.Ice ;
 					break ;
 				case 3:
 					SoundManager.instance.PlayLightningSound();
-					tmpS = SkillType.Lightning ;
+					skill = SkillType.Lightning ;
 					break;
 				case 4: 
 					SoundManager.instance.PlayRedSlashSound();
-					tmpS = SkillType.SlashAttack ;
+					skill = SkillType.SlashAttack ;
 					break ;
 				case 5:
 					SoundManager.instance.PlaySlashSound();
-					tmpS = SkillType.AirAttack ;
+					skill = SkillType.AirAttack ;
 					break;
 				default : 
 					SoundManager.instance.PlayFireSound();
-					tmpS = SkillType.Fire ;
+					skill = SkillType.Fire ;
 					break ;
 				}
 
-				IList works = tmpA["affectedCards"]as IList;
+				IList affectedCards = playerAction["affectedCards"]as IList;
 
-				if (works !=null)
+				if (affectedCards !=null)
 
 				{
 
-					for (int i =0; i < works.Count;  ++i)
+					for (int i =0; i < affectedCards.Count;  ++i)
 
 					{
 
-						IDictionary affectedCard = works[i] as IDictionary;
+						IDictionary affectedCard = affectedCards[i] as IDictionary;
 
-						if (carrd["player"].Equals("p1"))
+						if (actingCard["player"].Equals("p1"))
 
 						{
 
 							((Card)playerTwoCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).SetCardHealth(System.Convert.ToInt16(affectedCard["hp"]));
 
-							((Card)playerOneCardsOnField[System.Convert.ToInt16(carrd["slot"])]).Attack
+							((Card)playerOneCardsOnField[System.Convert.ToInt16(actingCard["slot"])]).Attack
 							((Card)playerTwoCardsOnField[System.Convert.ToInt16(affectedCard["slot"])],
-							 tmpS
-							 ,System.Convert.ToInt16(tmpA["amount"]));
+							 skill
+							 ,System.Convert.ToInt16(playerAction["amount"]));
 
 						}
 
@@ -1116,10 +1116,10 @@ public class BattleManager : MonoBehaviour
 
 							((Card)playerOneCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).SetCardHealth(System.Convert.ToInt16(affectedCard["hp"]));
 
-							((Card)playerTwoCardsOnField[System.Convert.ToInt16(carrd["slot"])]).Attack
+							((Card)playerTwoCardsOnField[System.Convert.ToInt16(actingCard["slot"])]).Attack
 							((Card)playerOneCardsOnField[System.Convert.ToInt16(affectedCard["slot"])], 
-							 tmpS
-							 ,System.Convert.ToInt16(tmpA["amount"]));
+							 skill
+							 ,System.Convert.ToInt16(playerAction["amount"]));
 
 						}
 
@@ -1135,35 +1135,35 @@ public class BattleManager : MonoBehaviour
 
 					SoundManager.instance.PlayDirectDamageSound();
 
-					if (carrd["player"].Equals("p1"))
+					if (actingCard["player"].Equals("p1"))
 
 					{
 
-						IDictionary player_health = tmpA["playerHealth"] as IDictionary ;
+						IDictionary player_health = playerAction["playerHealth"] as IDictionary ;
 
-						((Card)playerOneCardsOnField[System.Convert.ToInt16(carrd["slot"])]).Attack(null,
+						((Card)playerOneCardsOnField[System.Convert.ToInt16(actingCard["slot"])]).Attack(null,
 
-							     tmpS
-						 ,System.Convert.ToInt16(tmpA["amount"]));
+							     skill
+						 ,System.Convert.ToInt16(playerAction["amount"]));
 
 						BattleInformation.instance.SetPlayerOneHP(player_health[playerOne].ToString());
 
-						AddToScoreCard(true,((Card)playerOneCardsOnField[System.Convert.ToInt16(carrd["slot"])]).cardName , tmpA["amount"].ToString());
+						AddToScoreCard(true,((Card)playerOneCardsOnField[System.Convert.ToInt16(actingCard["slot"])]).cardName , playerAction["amount"].ToString());
 					}
 
 					else 
 
 					{
 
-						IDictionary player_health = tmpA["playerHealth"] as IDictionary ;
+						IDictionary player_health = playerAction["playerHealth"] as IDictionary ;
 
-						((Card)playerTwoCardsOnField[System.Convert.ToInt16(carrd["slot"])]).Attack(null,
+						((Card)playerTwoCardsOnField[System.Convert.ToInt16(actingCard["slot"])]).Attack(null,
 
 
-							         tmpS
-						 ,System.Convert.ToInt16(tmpA["amount"]));
+							         skill
+						 ,System.Convert.ToInt16(playerAction["amount"]));
 
-						if (PlayerPrefs.GetString("BattleType").ToString().Equals("DUEL"))
+						if (PlayerPrefs.GetString("BattleType").Equals("DUEL"))
 
 						{
 
@@ -1177,7 +1177,7 @@ public class BattleManager : MonoBehaviour
 
 							// In campaign battles the key is always "(Campaign)", whatever the
 							// localized display name is.
-							BattleInformation.instance.SetPlayerTwoHP(player_health[string.Format("({0})","Campaign")].ToString());
+							BattleInformation.instance.SetPlayerTwoHP(player_health["(Campaign)"].ToString());
 
 						}
 
@@ -1191,7 +1191,7 @@ public class BattleManager : MonoBehaviour
 
 
 
-						AddToScoreCard(false,((Card)playerTwoCardsOnField[System.Convert.ToInt16(carrd["slot"])]).cardName , tmpA["amount"].ToString());
+						AddToScoreCard(false,((Card)playerTwoCardsOnField[System.Convert.ToInt16(actingCard["slot"])]).cardName , playerAction["amount"].ToString());
 
 					}
 
@@ -1205,26 +1205,26 @@ public class BattleManager : MonoBehaviour
 
 			}
 
-			else if (tmpA["action"].ToString().Equals("lasteffort"))
+			else if (playerAction["action"].ToString().Equals("lasteffort"))
 
 			{
 
 
 				// "lasteffort" only sets the hit cards' health; it plays no sound and shows no
 				// icon.
-				IList works = tmpA["affectedCards"]as IList;
+				IList affectedCards = playerAction["affectedCards"]as IList;
 
 		
 
-				for (int i =0; i < works.Count;  ++i)
+				for (int i =0; i < affectedCards.Count;  ++i)
 
 				{
 
-					IDictionary affectedCard = works[i] as IDictionary;
+					IDictionary affectedCard = affectedCards[i] as IDictionary;
 
 				
 
-					if (carrd["player"].Equals("p1"))
+					if (actingCard["player"].Equals("p1"))
 
 					{
 
@@ -1246,24 +1246,24 @@ public class BattleManager : MonoBehaviour
 
 			}
 
-			else if (tmpA["action"].ToString().Equals("bigstun")|| tmpA["action"].ToString().Equals("stun"))
+			else if (playerAction["action"].ToString().Equals("bigstun")|| playerAction["action"].ToString().Equals("stun"))
 
 			{
 
-				IList works = tmpA["affectedCards"]as IList;
+				IList affectedCards = playerAction["affectedCards"]as IList;
 
 
 				SoundManager.instance.PlayStunSound();
 
-				if (carrd["player"].Equals("p1"))
+				if (actingCard["player"].Equals("p1"))
 
 				{
 
-					for (int i =0; i < works.Count;  ++i)
+					for (int i =0; i < affectedCards.Count;  ++i)
 
 					{
 
-						IDictionary affectedCard = works[i] as IDictionary;
+						IDictionary affectedCard = affectedCards[i] as IDictionary;
 
 						((Card)playerTwoCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).Stun();
 					}
@@ -1274,11 +1274,11 @@ public class BattleManager : MonoBehaviour
 
 				{
 
-					for (int i =0; i < works.Count;  ++i)
+					for (int i =0; i < affectedCards.Count;  ++i)
 
 					{
 
-						IDictionary affectedCard = works[i] as IDictionary;
+						IDictionary affectedCard = affectedCards[i] as IDictionary;
 
 						((Card)playerOneCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).Stun();
 					}
@@ -1289,27 +1289,26 @@ public class BattleManager : MonoBehaviour
 
 			}
 
-			else if (tmpA["action"].ToString().Equals("inhibit"))
+			else if (playerAction["action"].ToString().Equals("inhibit"))
 
 			{
 
 
-				IList works = tmpA["affectedCards"]as IList;
+				IList affectedCards = playerAction["affectedCards"]as IList;
 
 
 				SoundManager.instance.PlayInhibitSound();
 
-				if (carrd["player"].Equals("p1"))
+				if (actingCard["player"].Equals("p1"))
 
 				{
 
-					for (int i =0; i < works.Count;  ++i)
+					for (int i =0; i < affectedCards.Count;  ++i)
 
 					{
 	
-						IDictionary affectedCard = works[i] as IDictionary;
+						IDictionary affectedCard = affectedCards[i] as IDictionary;
 	
-						int dmg = System.Convert.ToInt16(affectedCard["hp"]) - ((Card)playerTwoCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).currentHealth ;
 						((Card)playerTwoCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).Inhibit();
 					}
 
@@ -1319,13 +1318,12 @@ public class BattleManager : MonoBehaviour
 
 				{
 
-					for (int i =0; i < works.Count;  ++i)
+					for (int i =0; i < affectedCards.Count;  ++i)
 
 					{
 	
-						IDictionary affectedCard = works[i] as IDictionary;
+						IDictionary affectedCard = affectedCards[i] as IDictionary;
 	
-						int dmg = System.Convert.ToInt16(affectedCard["hp"]) - ((Card)playerOneCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).currentHealth ;
 						((Card)playerOneCardsOnField[System.Convert.ToInt16(affectedCard["slot"])]).Inhibit();
 					}
 
@@ -1335,41 +1333,40 @@ public class BattleManager : MonoBehaviour
 
 			}
 
-			else if (tmpA["action"].ToString().Equals("meditation"))
+			else if (playerAction["action"].ToString().Equals("meditation"))
 
 			{
 
-				IDictionary player_health = tmpA["playerHealth"] as IDictionary ;
 				SoundManager.instance.PlayMeditationSound();
 
-				if (carrd["player"].Equals("p1"))
+				if (actingCard["player"].Equals("p1"))
 
 				{
-					((Card)playerOneCardsOnField[System.Convert.ToInt16(carrd["slot"])]).Meditation();
+					((Card)playerOneCardsOnField[System.Convert.ToInt16(actingCard["slot"])]).Meditation();
 
 				}
 
 				else
 
 				{
-					((Card)playerTwoCardsOnField[System.Convert.ToInt16(carrd["slot"])]).Meditation();
+					((Card)playerTwoCardsOnField[System.Convert.ToInt16(actingCard["slot"])]).Meditation();
 				}
 
 			}
 
-			else if (tmpA["action"].ToString().Equals("counter"))
+			else if (playerAction["action"].ToString().Equals("counter"))
 
 			{
 
-				Debug.Log("ACtion "+ tmpA["action"]);
+				Debug.Log("ACtion "+ playerAction["action"]);
 
-				IList works = tmpA["affectedCards"]as IList;
+				IList affectedCards = playerAction["affectedCards"]as IList;
 
-				for (int i =0; i < works.Count;  ++i)
+				for (int i =0; i < affectedCards.Count;  ++i)
 
 				{
 
-					IDictionary affectedCard = works[i] as IDictionary;
+					IDictionary affectedCard = affectedCards[i] as IDictionary;
 
 					
 
@@ -1399,7 +1396,7 @@ public class BattleManager : MonoBehaviour
 
 			}
 
-			else if (tmpA["action"].ToString().Equals("respawn"))
+			else if (playerAction["action"].ToString().Equals("respawn"))
 
 			{
 				
@@ -1411,13 +1408,13 @@ public class BattleManager : MonoBehaviour
 
 				// Any other action sets health on each listed card, using that card's own "player"
 				// field to pick the side.
-				IList works = tmpA["affectedCards"]as IList;
+				IList affectedCards = playerAction["affectedCards"]as IList;
 
-				for (int i =0; i < works.Count;  ++i)
+				for (int i =0; i < affectedCards.Count;  ++i)
 
 				{
 
-					IDictionary affectedCard = works[i] as IDictionary;
+					IDictionary affectedCard = affectedCards[i] as IDictionary;
 
 					
 
@@ -1445,7 +1442,7 @@ public class BattleManager : MonoBehaviour
 
 			currentActionCount ++;
 
-			if (currentActionCount < tmpPActions.Count)
+			if (currentActionCount < playerActions.Count)
 
 			{
 
@@ -1792,7 +1789,7 @@ public class BattleManager : MonoBehaviour
 			
 		{
 			
-			Invoke("SetPlayerTurn",1.0f/2.0f);
+			Invoke("SetPlayerTurn",0.5f);
 
 		}
 		
@@ -2086,26 +2083,26 @@ public class BattleManager : MonoBehaviour
 
 			{
 
-				IDictionary OScard = playerOneScoreCard[i]as IDictionary ;
+				IDictionary entry = playerOneScoreCard[i]as IDictionary ;
 
-				if (OScard["name"].Equals(name))
+				if (entry["name"].Equals(name))
 
 				{
 
 					exist = true ;
 
 					// The amount must parse as an integer; otherwise Convert throws.
-					int score = System.Convert.ToInt32(OScard["score"]) + System.Convert.ToInt32(amt);
+					int score = System.Convert.ToInt32(entry["score"]) + System.Convert.ToInt32(amt);
 
 
 
-					IDictionary b = new Dictionary<string , string>() ;
+					IDictionary newEntry = new Dictionary<string , string>() ;
 
-					b.Add("name",name);
+					newEntry.Add("name",name);
 
-					b.Add("score",score.ToString());
+					newEntry.Add("score",score.ToString());
 
-					playerOneScoreCard[i] = b ;
+					playerOneScoreCard[i] = newEntry ;
 
 				}
 
@@ -2115,13 +2112,13 @@ public class BattleManager : MonoBehaviour
 
 			{
 
-				IDictionary b = new Dictionary<string , string>() ;
+				IDictionary newEntry = new Dictionary<string , string>() ;
 
-				b.Add("name",name);
+				newEntry.Add("name",name);
 
-				b.Add("score",amt);
+				newEntry.Add("score",amt);
 
-				playerOneScoreCard.Add(b);
+				playerOneScoreCard.Add(newEntry);
 
 			}
 
@@ -2135,25 +2132,25 @@ public class BattleManager : MonoBehaviour
 
 			{
 
-				IDictionary OScard = playerTwoScoreCard[i]as IDictionary ;
+				IDictionary entry = playerTwoScoreCard[i]as IDictionary ;
 
-				if (OScard["name"].Equals(name))
+				if (entry["name"].Equals(name))
 
 				{
 
 					exist = true ;
 
-					int score = System.Convert.ToInt32(OScard["score"]) + System.Convert.ToInt32(amt);
+					int score = System.Convert.ToInt32(entry["score"]) + System.Convert.ToInt32(amt);
 
-					IDictionary b = new Dictionary<string , string>() ;
+					IDictionary newEntry = new Dictionary<string , string>() ;
 
 
 
-					b.Add("name",name);
+					newEntry.Add("name",name);
 
-					b.Add("score",score.ToString());
+					newEntry.Add("score",score.ToString());
 
-					playerTwoScoreCard[i] = b ;
+					playerTwoScoreCard[i] = newEntry ;
 
 				}
 
@@ -2163,13 +2160,13 @@ public class BattleManager : MonoBehaviour
 
 			{
 
-				IDictionary b = new Dictionary<string , string>() ;
+				IDictionary newEntry = new Dictionary<string , string>() ;
 
-				b.Add("name",name);
+				newEntry.Add("name",name);
 
-				b.Add("score",amt);
+				newEntry.Add("score",amt);
 
-				playerTwoScoreCard.Add(b);
+				playerTwoScoreCard.Add(newEntry);
 
 			}
 
