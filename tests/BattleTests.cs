@@ -4,7 +4,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// J5..J8: campaign, duel, the replay and its result; then the rules the replay rests on.
+// Campaign, duel, the replay and its result; then the rules the replay rests on.
 public class BattleTests
 {
 	static Transform Holder { get { return Engine.Find("CampaignHolder").transform; } }

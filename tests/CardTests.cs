@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J9..J11: my cards, defense and offense setup; then the rules of the team screens.
+// My cards, defense and offense setup; then the rules of the team screens.
 public class CardTests
 {
 	static int Shown() { return Object.FindObjectsOfType(typeof(Card)).Length; }

@@ -4,7 +4,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// J16: friends and challenging a friend; then its rules.
+// Friends and challenging a friend; then its rules.
 public class FriendTests
 {
 	// Five more friends who play, so the grid needs a second row.

@@ -1,6 +1,5 @@
 using Xunit;
 
-// J21
 public class LocalizationTests
 {
 	[Fact]

@@ -4,7 +4,7 @@ using Server;
 using UnityEngine;
 using Xunit;
 
-// J15, J17..J23: settings and sound, redeem code, sharing and links, the leaderboard, the
+// Settings and sound, redeem code, sharing and links, the leaderboard, the
 // connection watch, localization on the scenes, screen fitting and fades, and the small pieces.
 public class PhoneTests
 {

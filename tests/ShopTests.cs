@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J12..J14: trade, packs and the gold store; then their rules.
+// Trade, packs and the gold store; then their rules.
 public class ShopTests
 {
 	static string[] Pack() { return Object.FindObjectsOfType(typeof(Card)).Cast<Card>().Where(c => c.transform.localScale.x == 0.35f).Select(c => c.cardName).ToArray(); }

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J1..J4: the first scene, the tutorial, sign-in and the Lobby, as a new user meets them.
+// The first scene, the tutorial, sign-in and the Lobby, as a new user meets them.
 public class StartTests
 {
 	static readonly string[] Tutorial = { "wait 3", "tap NEXT_TUT1", "wait 3", "tap NEXT_TUT2", "wait 3", "tap NEXT_TUT3", "wait 3", "tap NEXT_TUT4", "wait 3", "tap ENDTUT_BUTTON", "wait 3" };
