@@ -2036,7 +2036,7 @@ public class BattleManager : MonoBehaviour
 
 		// The result dialog opens when the win or lose video finishes. The subscription follows
 		// the object's enabled state, so a disabled manager shows no dialog.
-		Video.videonFinishedPlaying += ShowBattleResult;
+		Video.videoFinishedPlaying += ShowBattleResult;
 
 	}
 
@@ -2044,7 +2044,7 @@ public class BattleManager : MonoBehaviour
 
 	{
 
-		Video.videonFinishedPlaying -= ShowBattleResult;
+		Video.videoFinishedPlaying -= ShowBattleResult;
 
 	}
 

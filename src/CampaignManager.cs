@@ -40,22 +40,22 @@ public class CampaignManager : MonoBehaviour {
 				col = 0;
 			}
 			
-			GameObject friend_instance = Instantiate(missionPrefab, new Vector3(col * 2.2f - 4.5f, (0.7f) + (row * -2.4f), 0), Quaternion.identity) as GameObject;
+			GameObject mission_instance = Instantiate(missionPrefab, new Vector3(col * 2.2f - 4.5f, (0.7f) + (row * -2.4f), 0), Quaternion.identity) as GameObject;
 			
-			friend_instance.transform.parent = campaigneHolder.transform;
+			mission_instance.transform.parent = campaigneHolder.transform;
 
 			// Missions numbered up to the player's campaignMission are unlocked; e.g. 3 unlocks
 			// missions 1 to 3.
 			if(currentMissionCount <= PlayerData.instance.campaignMission) {
 
-				friend_instance.GetComponent<MissionButton>().isLocked = false;
+				mission_instance.GetComponent<MissionButton>().isLocked = false;
 			} else {
-				friend_instance.GetComponent<MissionButton>().isLocked = true;
+				mission_instance.GetComponent<MissionButton>().isLocked = true;
 
 			}
 
-			friend_instance.GetComponent<MissionButton>().missionLevel.text = string.Format("Mission {0}", currentMissionCount);
-			friend_instance.GetComponent<MissionButton>().missionInt = currentMissionCount;
+			mission_instance.GetComponent<MissionButton>().missionLevel.text = string.Format("Mission {0}", currentMissionCount);
+			mission_instance.GetComponent<MissionButton>().missionInt = currentMissionCount;
 			col++;
 			
 		}

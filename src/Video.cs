@@ -7,8 +7,8 @@ public class Video : MonoBehaviour
     /// <summary>
     /// Raised once per win or lose movie, after playback.
     /// </summary>
-    public delegate void VideonFinishedPlaying();
-    public static event VideonFinishedPlaying videonFinishedPlaying;
+    public delegate void VideoFinishedPlaying();
+    public static event VideoFinishedPlaying videoFinishedPlaying;
 
     public static Video instance;
 	
@@ -45,13 +45,13 @@ public class Video : MonoBehaviour
         Handheld.PlayFullScreenMovie("you_lose_goleador.mp4", Color.black, FullScreenMovieControlMode.Hidden, FullScreenMovieScalingMode.AspectFit);
         yield return new WaitForEndOfFrame();
         // Needs at least one subscriber; raising an event with none throws.
-        videonFinishedPlaying();
+        videoFinishedPlaying();
     }
 
     IEnumerator PlayWinVideo()
     {
         Handheld.PlayFullScreenMovie("you_win_goleador.mp4", Color.black, FullScreenMovieControlMode.Hidden, FullScreenMovieScalingMode.AspectFit);
         yield return new WaitForEndOfFrame();
-        videonFinishedPlaying();
+        videoFinishedPlaying();
     }
 }
