@@ -200,7 +200,7 @@ public class Card : MonoBehaviour {
 	internal void DelayHealthInformation () {
 		// Only the y scale shrinks. For example, 30 of 120 health gives a y scale of 0.25.
 		spriteHp.transform.localScale = new Vector3(spriteHp.transform.localScale.x, 
-	                                            (float)currentHealth/(float)maxHealth, 
+	                                            (float)currentHealth/maxHealth, 
 	                                            spriteHp.transform.localScale.z);
 		// Each call that leaves health at zero or below plays the death sound and runs DestroyCard
 		// again.
@@ -507,7 +507,7 @@ public class Card : MonoBehaviour {
 		// Shrinks the card to zero scale over 0.5 seconds instead of destroying the object, so
 		// references to it stay valid.
 		iTween.ScaleTo (gameObject, Vector3.zero, 0.5f);
-		GameObject dObject = Instantiate (destroyedPrefab, new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, 0), Quaternion.identity) as GameObject;
+		Instantiate (destroyedPrefab, new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, 0), Quaternion.identity);
 	}
 	
 	internal void NormalCardSize () {

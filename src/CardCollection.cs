@@ -134,7 +134,7 @@ public class CardCollection : MonoBehaviour {
          		else 
          			name = info["name"].ToString();
 
-				GameObject myCard = Instantiate(myCardPrefab) as GameObject;;
+				GameObject myCard = Instantiate(myCardPrefab) as GameObject;
         		// All collection cards share this 0.27 scale. A newly opened pack uses 0.35
         		// instead.
         		myCard.transform.localScale = new Vector3(0.27f, 0.27f, 1f);
@@ -181,7 +181,7 @@ public class CardCollection : MonoBehaviour {
          		else 
          			name = info["name"].ToString();
 
-				GameObject myCard = Instantiate(myCardPrefab) as GameObject;;
+				GameObject myCard = Instantiate(myCardPrefab) as GameObject;
 				myCard.transform.localScale = new Vector3(0.27f, 0.27f, 1f);
 				myCard.transform.parent = cardHolder.transform;
 
@@ -222,7 +222,7 @@ public class CardCollection : MonoBehaviour {
          		else 
          			name = info["name"].ToString();
 
-				GameObject myCard = Instantiate(myCardPrefab) as GameObject;;
+				GameObject myCard = Instantiate(myCardPrefab) as GameObject;
 				myCard.transform.localScale = new Vector3(0.27f, 0.27f, 1f);
 				myCard.transform.parent = cardHolder.transform;
 
@@ -263,7 +263,7 @@ public class CardCollection : MonoBehaviour {
          		else 
          			name = info["name"].ToString();
 
-				GameObject myCard = Instantiate(myCardPrefab) as GameObject;;
+				GameObject myCard = Instantiate(myCardPrefab) as GameObject;
 				myCard.transform.localScale = new Vector3(0.27f, 0.27f, 1f);
 				myCard.transform.parent = cardHolder.transform;
 
@@ -304,7 +304,7 @@ public class CardCollection : MonoBehaviour {
          		else 
          			name = info["name"].ToString();
 
-				GameObject myCard = Instantiate(myCardPrefab) as GameObject;;
+				GameObject myCard = Instantiate(myCardPrefab) as GameObject;
 				myCard.transform.localScale = new Vector3(0.27f, 0.27f, 1f);
 				myCard.transform.parent = cardHolder.transform;
 
@@ -850,10 +850,10 @@ public class CardCollection : MonoBehaviour {
 
 			for(int i = 0; i < exoticCards.Count; i++) {
 
-				if(exoticCards.Contains((object)card.gameObject)) {
+				if(exoticCards.Contains(card.gameObject)) {
 
-					currentCardsBeingSelected.Add((object)card.gameObject);
-					exoticCards.Remove((object)card.gameObject);
+					currentCardsBeingSelected.Add(card.gameObject);
+					exoticCards.Remove(card.gameObject);
 				
 				}
 			}
@@ -862,7 +862,7 @@ public class CardCollection : MonoBehaviour {
 
 			for(int i = 0; i < legendaryCards.Count; i++) {
 
-				if(legendaryCards.Contains((object)card.gameObject)) {
+				if(legendaryCards.Contains(card.gameObject)) {
 
 					currentCardsBeingSelected.Add(card.gameObject);
 					legendaryCards.Remove(card.gameObject);
