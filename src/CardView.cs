@@ -84,7 +84,7 @@ public class CardView : MonoBehaviour {
 		SetCardDefenseText();	
 		
 		// The team label is driven by _teamID only; teamID and teamName are never assigned here.
-		GetCardName(_cardID, _teamID);
+		SetCardTeamText(_cardID, _teamID);
 		// cardToUse is assigned last, so it is still the previous card while the text is being
 		// written.
 		cardToUse = _cardToUse;
@@ -157,73 +157,61 @@ public class CardView : MonoBehaviour {
 	/*
 	 * Function to set the card's team name
 	 */
-	private void GetCardName(int _cardID, int _teamID){
+	private void SetCardTeamText(int _cardID, int _teamID){
 		// Team ids run from 1 to 11. Any other id leaves both team labels as they were.
 		string pref = LocalizationText.GetText("LOCALIZE_TEAM_STR");
-		string local = string.Empty;
 		switch(_teamID){
 		case 1:
-			local = "monk";
 			detailTeamTextObject.text = string.Format("{0} : Flying Thai", pref);
 			cardTeamTextObject.text = string.Format("Flying Thai");
 		break;
 		
 		case 2:
-			local = "viking";
 			detailTeamTextObject.text = string.Format("{0} : Vikings", pref);
 			cardTeamTextObject.text = string.Format("Vikings");
 		break;
 			
 		case 3:
-			local = "punk";
 			detailTeamTextObject.text = string.Format("{0} : Punks", pref);
 			cardTeamTextObject.text = string.Format("Punks");
 		break;
 		
 		case 4:
-			local = "vampire";
 			detailTeamTextObject.text = string.Format("{0} : Vampyres", pref);
 			cardTeamTextObject.text = string.Format("Vampyres");
 		break;
 		
 		case 5:
-			local = "pirate";
 			detailTeamTextObject.text = string.Format("{0} : Pirates", pref);
 			cardTeamTextObject.text = string.Format("Pirates");
 		break;
 		
 		case 6:
-			local = "maori";
 			detailTeamTextObject.text = string.Format("{0} : Maori", pref);
 			cardTeamTextObject.text = string.Format("Maori");
 		break;
 		
 		case 7:
-			local = "assassin";
 			detailTeamTextObject.text = string.Format("{0} : Dark Squad", pref);
 			cardTeamTextObject.text = string.Format("Dark Squad");
 		break;
 		
 		case 8:
-			local = "bronxbeat";
 			detailTeamTextObject.text = string.Format("{0} : Bronxbeat", pref);
 			cardTeamTextObject.text = string.Format("Bronxbeat");
 		break;
 		
 		case 9:
-			local = "cowboy";
 			detailTeamTextObject.text = string.Format("{0} : Cowboys", pref);
 			cardTeamTextObject.text = string.Format("Cowboys");
 		break;
 		
 		case 10:
-			local = "widow";
 			detailTeamTextObject.text = string.Format("{0} : Black Widows", pref);
 			cardTeamTextObject.text = string.Format("Black Widows");
 		break;
 		
 		case 11:
-			local = "troll";
 			detailTeamTextObject.text = string.Format("{0} : Kaos Team", pref);
 			cardTeamTextObject.text = string.Format("Kaos Team");
 		break;

@@ -138,7 +138,7 @@ public class DefenseManager : MonoBehaviour {
 	internal string GetDefenseList()
 	{
 		if(selectedCards.Count == maxCardsAllowed)	{
-			string[] cardNames = {
+			string[] cardIds = {
                 (selectedCards[0] as Card).cardDBID.ToString(),
 								(selectedCards[1] as Card).cardDBID.ToString(),
 								(selectedCards[2] as Card).cardDBID.ToString(),
@@ -152,7 +152,7 @@ public class DefenseManager : MonoBehaviour {
 								(selectedCards[10] as Card).cardDBID.ToString()
 									};
 				
-			return WWW.EscapeURL(Prime31.Json.encode(cardNames));
+			return WWW.EscapeURL(Prime31.Json.encode(cardIds));
 		}
 		else
 			return string.Empty;

@@ -12,9 +12,9 @@ public class DialogButtonManager : MonoBehaviour {
 
 		// A copy brought in by a newly loaded scene destroys itself, keeping the first one and its
 		// event subscription.
-		DialogButtonManager[] persist_ent = FindObjectsOfType(typeof(DialogButtonManager)) as DialogButtonManager[];
+		DialogButtonManager[] managers = FindObjectsOfType(typeof(DialogButtonManager)) as DialogButtonManager[];
 		
-		if(persist_ent.Length > 1) {
+		if(managers.Length > 1) {
 			Destroy(gameObject);
 		} else {
 			DontDestroyOnLoad(gameObject);

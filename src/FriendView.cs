@@ -96,7 +96,6 @@ public class FriendView : MonoBehaviour {
 			// The server signals an unknown player through the msg text; otherwise player_data
 			// must hold my_cards and level.
 			if((serverMsg["msg"].Equals("Player Data Invalid"))){
-					string[] alertButtons = { "Ok" };
 					EtceteraAndroid.showAlert("Error", "Friends data was not found.", "Ok");
 					Destroy(gameObject);
 			}
@@ -118,7 +117,6 @@ public class FriendView : MonoBehaviour {
 			Destroy(gameObject);
 		}
 		
-		www = null;
 	}
 	
 	#endregion

@@ -37,8 +37,8 @@ public class FriendsButton : MonoBehaviour {
 				return;
 			}
 
-			GameObject card = Instantiate( friendsProfile ) as GameObject;
-			card.GetComponent<FriendView>().InitFriendView(gameObject.GetComponent<SpriteRenderer>().sprite, fbID, friendsName.text);
+			GameObject profile = Instantiate( friendsProfile ) as GameObject;
+			profile.GetComponent<FriendView>().InitFriendView(gameObject.GetComponent<SpriteRenderer>().sprite, fbID, friendsName.text);
 		}
 	}
 	
@@ -55,8 +55,8 @@ public class FriendsButton : MonoBehaviour {
 		RaycastHit hit;
 		
 		if (collider.Raycast(ray, out hit, 2000)) {
-			GameObject card = Instantiate( friendsProfile ) as GameObject;
-			card.GetComponent<FriendView>().InitFriendView(gameObject.GetComponent<SpriteRenderer>().sprite, fbID, friendsName.text);
+			GameObject profile = Instantiate( friendsProfile ) as GameObject;
+			profile.GetComponent<FriendView>().InitFriendView(gameObject.GetComponent<SpriteRenderer>().sprite, fbID, friendsName.text);
 		}
 	}
 }

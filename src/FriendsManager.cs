@@ -94,7 +94,7 @@ public class FriendsManager : MonoBehaviour {
 				}
 				GameObject friendInst = Instantiate(friendIcon, new Vector3(xRow * 2.2f - 4.5f, yRow * -2.2f + 0.8f, 0f), Quaternion.identity) as GameObject;
 				friendInst.transform.parent = friendsHolder.transform;
-				TextureScale.Bilinear(result.Texture, (int)600,(int)600);
+				TextureScale.Bilinear(result.Texture, 600,600);
 				friendInst.GetComponent<SpriteRenderer>().sprite = Sprite.Create(result.Texture, new Rect(0,0,result.Texture.width,result.Texture.height), new Vector2(0.5f,0.5f));
 				friendInst.gameObject.transform.localScale = new Vector3(0.7f, 0.7f, 1f);
 
@@ -170,11 +170,11 @@ public class FriendsManager : MonoBehaviour {
 		// Buttons are checked only when no scroll is in progress and the pointer is still within 0.2
 		// of where it was pressed, so a drag, even one stopped at a bound, does not count as a tap.
 		if(!wasScrolling && Vector2.Distance(pressTouchPos, Camera.mainCamera.ScreenToWorldPoint(Input.mousePosition)) <= 0.2) {
-			FriendsButton[] spArray = FindObjectsOfType(typeof(FriendsButton)) as FriendsButton[];
+			FriendsButton[] buttons = FindObjectsOfType(typeof(FriendsButton)) as FriendsButton[];
 			
-			foreach(FriendsButton i in spArray) {
+			foreach(FriendsButton button in buttons) {
 				
-				i.CheckIfButtonTouched();
+				button.CheckIfButtonTouched();
 				
 			}
 		}
