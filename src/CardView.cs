@@ -163,57 +163,57 @@ public class CardView : MonoBehaviour {
 		switch(_teamID){
 		case 1:
 			detailTeamTextObject.text = string.Format("{0} : Flying Thai", pref);
-			cardTeamTextObject.text = string.Format("Flying Thai");
+			cardTeamTextObject.text = "Flying Thai";
 		break;
 		
 		case 2:
 			detailTeamTextObject.text = string.Format("{0} : Vikings", pref);
-			cardTeamTextObject.text = string.Format("Vikings");
+			cardTeamTextObject.text = "Vikings";
 		break;
 			
 		case 3:
 			detailTeamTextObject.text = string.Format("{0} : Punks", pref);
-			cardTeamTextObject.text = string.Format("Punks");
+			cardTeamTextObject.text = "Punks";
 		break;
 		
 		case 4:
 			detailTeamTextObject.text = string.Format("{0} : Vampyres", pref);
-			cardTeamTextObject.text = string.Format("Vampyres");
+			cardTeamTextObject.text = "Vampyres";
 		break;
 		
 		case 5:
 			detailTeamTextObject.text = string.Format("{0} : Pirates", pref);
-			cardTeamTextObject.text = string.Format("Pirates");
+			cardTeamTextObject.text = "Pirates";
 		break;
 		
 		case 6:
 			detailTeamTextObject.text = string.Format("{0} : Maori", pref);
-			cardTeamTextObject.text = string.Format("Maori");
+			cardTeamTextObject.text = "Maori";
 		break;
 		
 		case 7:
 			detailTeamTextObject.text = string.Format("{0} : Dark Squad", pref);
-			cardTeamTextObject.text = string.Format("Dark Squad");
+			cardTeamTextObject.text = "Dark Squad";
 		break;
 		
 		case 8:
 			detailTeamTextObject.text = string.Format("{0} : Bronxbeat", pref);
-			cardTeamTextObject.text = string.Format("Bronxbeat");
+			cardTeamTextObject.text = "Bronxbeat";
 		break;
 		
 		case 9:
 			detailTeamTextObject.text = string.Format("{0} : Cowboys", pref);
-			cardTeamTextObject.text = string.Format("Cowboys");
+			cardTeamTextObject.text = "Cowboys";
 		break;
 		
 		case 10:
 			detailTeamTextObject.text = string.Format("{0} : Black Widows", pref);
-			cardTeamTextObject.text = string.Format("Black Widows");
+			cardTeamTextObject.text = "Black Widows";
 		break;
 		
 		case 11:
 			detailTeamTextObject.text = string.Format("{0} : Kaos Team", pref);
-			cardTeamTextObject.text = string.Format("Kaos Team");
+			cardTeamTextObject.text = "Kaos Team";
 		break;
 		}
 	}

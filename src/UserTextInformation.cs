@@ -33,7 +33,7 @@ public class UserTextInformation : MonoBehaviour
 		{
 			// Percent through the current level, truncated: (exp - prev) / (next - prev) * 100.
 			// For example, prev 100, next 300 and exp 250 give 75. next and prev must differ.
-			int calculatedProgress = (int)(((float)PlayerData.instance.experience - (float)PlayerData.instance.prev_experience) / ((float)PlayerData.instance.next_experience - (float)PlayerData.instance.prev_experience) * 100);
+			int calculatedProgress = (int)(((float)PlayerData.instance.experience - PlayerData.instance.prev_experience) / ((float)PlayerData.instance.next_experience - PlayerData.instance.prev_experience) * 100);
 			experienceText.text = string.Format("{0} ({1}%)", PlayerData.instance.experience, calculatedProgress);
 			levelText.text = string.Format("{0}", PlayerData.instance.level);
 			silverCoinText.text = string.Format("{0}", PlayerData.instance.silverCoins);
@@ -43,7 +43,7 @@ public class UserTextInformation : MonoBehaviour
 		}
 		else
 		{
-			int calculatedProgress = (int)(((float)PlayerData.instance.pre_experience - (float)PlayerData.instance.pre_prev_experience) / ((float)PlayerData.instance.pre_next_experience - (float)PlayerData.instance.pre_prev_experience) * 100);
+			int calculatedProgress = (int)(((float)PlayerData.instance.pre_experience - PlayerData.instance.pre_prev_experience) / ((float)PlayerData.instance.pre_next_experience - PlayerData.instance.pre_prev_experience) * 100);
 			experienceText.text = string.Format("{0} ({1}%)", PlayerData.instance.pre_experience, calculatedProgress);
 			levelText.text = string.Format("{0}", PlayerData.instance.pre_level);
 			silverCoinText.text = string.Format("{0}", PlayerData.instance.pre_silverCoins);
