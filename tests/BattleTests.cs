@@ -133,7 +133,7 @@ public class BattleTests
 		}
 	}
 
-	static Card Card(string name)
+	internal static Card Card(string name)
 	{
 		return Object.FindObjectsOfType(typeof(Card)).Cast<Card>().Single(c => c.cardName == name);
 	}

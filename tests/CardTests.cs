@@ -29,7 +29,7 @@ public class CardTests
 			phone.Do("wait 1");
 			Assert.Equal(CardCollection.instance.maxHeight - 2, GameObject.FindGameObjectWithTag("CardHolder").transform.position.y);
 			phone.Do("drag TouchScrolling -3", "wait 1");
-			phone.SlowDrag("TouchScrolling", Object.FindObjectsOfType(typeof(Card)).Cast<Card>().Single(c => c.cardName == "Zeno Fulmine").transform.position, 4);
+			phone.SlowDrag("TouchScrolling", BattleTests.Card("Zeno Fulmine").transform.position, 4);
 			Assert.Null(Engine.Find("CardView"));
 			phone.Do("tap TouchScrolling over Zeno Fulmine");
 			Assert.Equal("Zeno Fulmine", phone.Text("ViewName"));
